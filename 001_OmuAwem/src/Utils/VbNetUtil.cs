@@ -1,0 +1,19 @@
+using System.Linq;
+using Omu.AwesomeMvc;
+using System.Linq.Expressions;
+using Omu.Awem.Helpers;
+
+namespace Omu.Awem.Utils
+{
+    public static class VbNetUtil
+    {
+        /// <summary>
+        /// Changes static settings, so every Lookup and MultiLookup uses these action names.
+        /// </summary>
+        public static void AdjustLookupActionNames()
+        {
+            Settings.Lookup.SearchAction = "SearchItems";
+            Settings.MultiLookup.SelectedAction = "SelectedItems";
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Omu.AwesomeMvc
+{
+	/// <summary>
+	/// Adds no members; it reuses the dropdown's keys.
+	/// </summary>
+	public class AjaxCheckBoxListAttribute : AjaxDropdownAttribute
+	{
+		public AjaxCheckBoxListAttribute()
+		{
+		}
+	}
+}
