@@ -4,7 +4,7 @@ namespace Omu.AwesomeMvc
 {
 	internal static class AinfUtil
 	{
-		internal static object CsvStrToArr(AweInfo ai, string val)
+		internal static object CsvStrToArr(this AweInfo ai, string val)
 		{
 			return null;
 		}
@@ -27,7 +27,7 @@ namespace Omu.AwesomeMvc
 				return o.Html.ViewContext.ViewData.TemplateInfo.GetFullHtmlFieldName(o.Prop);
 			return o.Prop;
 		}
-		internal static string GetId(AweInfo o, string name, string prefix)
+		internal static string GetId(this AweInfo o, string name, string prefix)
 		{
 			return Util.MakeId(name, prefix);
 		}

@@ -15,7 +15,6 @@ using System.Globalization;
 using System.Net;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
-using Microsoft.AspNetCore.Mvc.ViewFeatures.Internal;
 using System.Reflection;
 using Microsoft.AspNetCore.Mvc.Razor;
 
@@ -80,14 +79,23 @@ namespace Omu.AwesomeMvc
             return assembly.GetCustomAttribute<AssemblyProductAttribute>().Product + " Version: " + name.Version;
         }
 
+        /// <summary>
+        /// With the default of zero fields Version.ToString returns an empty string; pass 2 to 4
+        /// for a dotted version.
+        /// </summary>
+        internal static string GetVersion(int fieldCount = 0)
+        {
+            return typeof(Grid<>).GetTypeInfo().Assembly.GetName().Version.ToString(fieldCount);
+        }
+
         internal static ModelExplorer GetMetadata<T, TReturn>(AwesomeHtmlHelper<T> a, Expression<Func<T, TReturn>> expression)
         {
-            return ExpressionMetadataProvider.FromLambdaExpression(expression, a.Html.ViewData, a.Html.MetadataProvider);
+            return new ModelExpressionProvider(a.Html.MetadataProvider).CreateModelExpression(a.Html.ViewData, expression).ModelExplorer;
         }
 
         internal static string GetExpressionText<T, TReturn>(Expression<Func<T, TReturn>> expression)
         {
-            return ExpressionHelper.GetExpressionText(expression);
+            return new ModelExpressionProvider(new EmptyModelMetadataProvider()).GetExpressionText(expression);
         }
 
         internal static string Action(this AweInfo ai, string action, string controller, string area = null)
@@ -132,7 +140,7 @@ namespace Omu.AwesomeMvc
             return CultureInfo.CurrentCulture;
         }
 
-        internal static string TimeSeparator(CultureInfo culture)
+        internal static string TimeSeparator(this CultureInfo culture)
         {
             // The "%:" custom format prints only the culture's time separator, for example ":".
             // The date itself does not matter.
@@ -147,7 +155,7 @@ namespace Omu.AwesomeMvc
 
         internal static string GetText<T, TReturn>(Expression<Func<T, TReturn>> o)
         {
-            return ExpressionHelper.GetExpressionText(o);
+            return GetExpressionText(o);
         }
 
         internal static object GetValue(this AweInfo ai, string cname, object value)
@@ -170,7 +178,7 @@ namespace Omu.AwesomeMvc
             return type.GetTypeInfo().IsValueType;
         }
 
-        internal static bool IsValidField(AweInfo ai, string name)
+        internal static bool IsValidField(this AweInfo ai, string name)
         {
             return ai.Html.ViewData.ModelState.GetValidationState(name) != ModelValidationState.Invalid;
         }
@@ -211,7 +219,7 @@ namespace Omu.AwesomeMvc
             return Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(input);
         }
 
-        internal static PropertyInfo GetProperty(object obj, string propName)
+        internal static PropertyInfo GetProperty(this object obj, string propName)
         {
             return obj.GetType().GetTypeInfo().GetProperty(propName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
         }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Web.Mvc;
+using Microsoft.AspNetCore.Mvc.Rendering;
 
 namespace Omu.AwesomeMvc
 {
@@ -8,7 +8,7 @@ namespace Omu.AwesomeMvc
     /// </summary>
     public class GridColumnEvalContext
     {
-        public HtmlHelper Html { get; set; }
+        public IHtmlHelper Html { get; set; }
         public List<string>  Mods { get; set; }
     }
 }

@@ -26,14 +26,14 @@ namespace Omu.AwesomeMvc
             return r;
         }
 
-        internal static void AddContext<T>(AwesomeHtmlHelper<T> ahtml, string prefix)
+        internal static void AddContext<T>(this AwesomeHtmlHelper<T> ahtml, string prefix)
         {
             // HttpContext.Items.Add throws if the key is already present, so each AddContext must
             // be matched by RemoveContext before the next one.
             ahtml.Html.ViewContext.HttpContext.Items.Add(Settings.ContextKey, prefix);
         }
 
-        internal static void RemoveContext<T>(AwesomeHtmlHelper<T> ahtml)
+        internal static void RemoveContext<T>(this AwesomeHtmlHelper<T> ahtml)
         {
             ahtml.Html.ViewContext.HttpContext.Items.Remove(Settings.ContextKey);
         }
@@ -170,13 +170,13 @@ namespace Omu.AwesomeMvc
             return String.Join(",", arr.Select(o => "'" + o + "'").ToArray());
         }
 
-        internal static void AddParentSt<T, TReturn>(IHtmlHelper html, IList<Tuple<string, string, bool>> parents,
+        internal static void AddParentSt<T, TReturn>(this IHtmlHelper html, IList<Tuple<string, string, bool>> parents,
             Expression<Func<T, TReturn>> parentId, string alias, bool loadOnChange, bool useContext)
         {
             AddParent(html, parents, Autil.GetExpressionText(parentId), alias, loadOnChange, useContext, true);
         }
 
-        internal static void AddParentByStr(IHtmlHelper html, IList<Tuple<string, string, bool>> parents, string id, string alias, bool loadOnChange, bool useContext)
+        internal static void AddParentByStr(this IHtmlHelper html, IList<Tuple<string, string, bool>> parents, string id, string alias, bool loadOnChange, bool useContext)
         {
             AddParent(html, parents, id, alias, loadOnChange, useContext, false);
         }
@@ -193,7 +193,7 @@ namespace Omu.AwesomeMvc
             {
                 // The result is the context prefix, when used, followed by the template's full
                 // field name or the raw id.
-                return (useContext ? html.GetContextPrefix() : string.Empty) + (useTemplate ? html.ViewContext.ViewData.TemplateInfo
+                return (useContext ? AweUtil.GetContextPrefix(html) : string.Empty) + (useTemplate ? html.ViewContext.ViewData.TemplateInfo
                     .GetFullHtmlFieldName(name) : name);
             }
 
