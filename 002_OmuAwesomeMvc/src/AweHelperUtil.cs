@@ -76,5 +76,13 @@ namespace Omu.AwesomeMvc
             }
             return dict;
         }
+
+        /// <summary>
+        /// Returns an int despite the name; see Util.ToBool for the mapping.
+        /// </summary>
+        public static int ToBool(bool o)
+        {
+            return Util.ToBool(o);
+        }
     }
 }

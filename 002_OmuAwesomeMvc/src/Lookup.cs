@@ -210,7 +210,7 @@ namespace Omu.AwesomeMvc
             IDictionary<string, string> attrDict;
             InitAttributes("Lookup", "awe-lookup-field", out dict, out attrDict, false);
             var lookupUrl = getItemUrl ?? Autil.Action(ai, "GetItem", controller, area);
-            var searchurl = searchUrl ?? Autil.Action(ai, "Search", controller, area);
+            var searchurl = searchUrl ?? Autil.Action(ai, Settings.Lookup.SearchAction, controller, area);
             // A search form URL is resolved only when CustomSearch is on; otherwise "sf" is null
             // and no search form is requested.
             var searchFormurl = customSearch

@@ -215,8 +215,8 @@ namespace Omu.AwesomeMvc
             // InitAttributes.
             InitAttributes("MultiLookup", "awe-multilookup-field", out dict, out attrDict, true);
             var lookupUrl = getItemsUrl ?? Autil.Action(ai, "GetItems", controller, area);
-            var searchurl = searchUrl ?? Autil.Action(ai, "Search", controller, area);
-            var seledcturl = selectedUrl ?? Autil.Action(ai, "Selected", controller, area);
+            var searchurl = searchUrl ?? Autil.Action(ai, Settings.Lookup.SearchAction, controller, area);
+            var seledcturl = selectedUrl ?? Autil.Action(ai, Settings.MultiLookup.SelectedAction, controller, area);
             var searchFormurl = customSearch ? (searchFormUrl ?? Autil.Action(ai, "SearchForm", controller, area)) : null;
 
             dict.AddClass("awe-multilookup");

@@ -12,6 +12,7 @@ namespace Omu.AwesomeMvc
 		public static bool HtmlEncodeEnabled = true;
 		public static Action<CheckBox> CheckboxModFunc;
 		public static string ContextKey = "__AweContextPrefix";
+		public static bool StringFilterIgnoreCase = false;
 		/// <summary>
 		/// Optional text provider taking a control name and a key, such as ("Lookup", "OkText").
 		/// Returning null keeps the default text.
@@ -82,6 +83,7 @@ namespace Omu.AwesomeMvc
 			public static string OkText = "OK";
 			public static string CancelText = "Cancel";
 			public static string Title = "please select an item";
+			public static string SearchAction = "Search";
 			public static string MoreText = "more";
 			public static string SearchText = "Search";
             public static string ClearButtonText = "";
@@ -100,6 +102,7 @@ namespace Omu.AwesomeMvc
 			public static string OkText = "OK";
 			public static string CancelText = "Cancel";
 			public static string Title = "please select some items";
+			public static string SelectedAction = "Selected";
 			public static string MoreText = "more";
 			public static string SearchText = "Search";
             public static string ClearButtonText = "";

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Web;
-using System.Web.Mvc;
 using Omu.AwesomeMvc;
-using System.Web.Routing;
 
 namespace Omu.Awem.Helpers
 {
