@@ -61,6 +61,15 @@ namespace Omu.AwesomeMvc
         }
 
         /// <summary>
+        /// A disabled field's value is not posted back; it renders disabled for client side use.
+        /// </summary>
+        public THelper Enabled(bool o)
+        {
+            isEnabled = o;
+            return (THelper)this;
+        }
+
+        /// <summary>
         /// Here o applies to the outer element and oo to the inner input. InitAttributes passes the
         /// input pair before the outer pair.
         /// </summary>
@@ -160,7 +169,7 @@ namespace Omu.AwesomeMvc
             out IDictionary<string, string> inAttr, out IDictionary<string, string> uiAttr, bool multi = false)
         {           
             value = Util.InitAttributes(ai, value, svalue, prefix, cssClass, inputHtmlAttributes, inputDictHtmlAttributes, htmlAttributes, dictHtmlAttributes,
-                fieldClass, out inAttr, out uiAttr, true, valueRenderer, multi);
+                fieldClass, out inAttr, out uiAttr, isEnabled, valueRenderer, multi);
             var an = Util.FullName(ai);
             inAttr.AddIfLacks("type", "hidden");
             controller = controller.DefaultController(an, conventionControllerNamePostfix);            

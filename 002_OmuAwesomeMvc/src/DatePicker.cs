@@ -45,6 +45,11 @@ namespace Omu.AwesomeMvc
             Extensions.ReadMetasAndSetContextPrefix(this, aweInfo);
         }
 
+        public DatePicker<TModel> Enabled(bool o) {
+            isEnabled = o;
+            return this;
+        }
+
         public DatePicker<TModel> NumberOfMonths(int o) {
             numberOfMonths = o;
             return this;

@@ -680,7 +680,7 @@ namespace Omu.AwesomeMvc
             var par = new Jb("grid")
                 .Adds("type", "grid")
                 .Adds("url", url)
-                .Add("columns", AweGridUtils.ToGc(columns))
+                .Add("columns", AweGridUtils.ToGc(columns, new GridColumnEvalContext { Html = ai.Html, Mods = mods.ToList() }))
                 .Add("hg", AweGridUtils.ToHg(headerGroups))
                 .Add("nsts", AweGridUtils.ToNsts(nests))
                 .Adds("i", attrs["id"])

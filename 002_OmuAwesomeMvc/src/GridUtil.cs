@@ -168,7 +168,7 @@ namespace Omu.AwesomeMvc
         /// Serialized to short property names so the settings script stays small; ToColumns reads
         /// back the same shape.
         /// </summary>
-        internal static string ToGc(IEnumerable<Column> columns)
+        internal static string ToGc(IEnumerable<Column> columns, GridColumnEvalContext cx = null)
         {
             if (columns == null)
             {
@@ -203,7 +203,7 @@ namespace Omu.AwesomeMvc
                 Hid = Util.ToBool(o.Hidden),
                 Cc = o.CssClass,
                 Hcc = o.HeaderCssClass,
-                Tag = o.Tag,
+                Tag = o.Tag is IEvalGridColumnCfg eval ? eval.EvalCfg(cx) : o.Tag,
                 Hg = o.HeaderGroupsIndx,
             }));
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Encodings.Web;
 using System.Linq.Expressions;
 
 using Microsoft.AspNetCore.Html;
@@ -83,8 +85,10 @@ namespace Omu.AwesomeMvc
 
 		public Tabs<T> Add(string title, IHtmlContent content, string tabClass = null)
         {
-            // The HTML content is stored through its ToString result.
-            tabs.Add(new Tab { Name = title, Content = content.ToString(), CssClass = tabClass });
+            // The HTML content is written out, so a partial view's content gives its markup.
+            var sw = new StringWriter();
+            content.WriteTo(sw, HtmlEncoder.Default);
+            tabs.Add(new Tab { Name = title, Content = sw.ToString(), CssClass = tabClass });
 			return this;
 		}
 

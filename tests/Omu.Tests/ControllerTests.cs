@@ -6,7 +6,7 @@ namespace Omu.Tests
 {
     public class ControllerTests
     {
-        private class HomeController : Controller { }
+        public class HomeController : Controller { }
 
         [Fact]
         public void RenderPartialView_renders_the_view_with_its_model()

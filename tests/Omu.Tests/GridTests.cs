@@ -47,6 +47,35 @@ namespace Omu.Tests
         }
 
         [Fact]
+        public void GridModelBuilder_maps_footers_tree_nodes_and_the_key_item()
+        {
+            var all = Rows().ToList();
+            var g = new GridParams { Page = 1, PageSize = 10, Paging = true, Columns = new[] { new Column { Bind = "Country", Group = true, Header = "Land", Sort = Sort.Asc } } };
+            var m = new GridModelBuilder<Row>(Rows(), g)
+            {
+                Map = o => o.Name,
+                MakeHeader = i => new GroupHeader { Content = i.Header + "=" + i.Items.Count() },
+                MakeFooter = i => i.Items.Count()
+            }.BuildModel();
+            Assert.Equal(7, m.Data.Footer);
+            Assert.Equal(new[] { "Land=4", "Land=3" }, m.Data.Groups.Select(o => o.Header.Content));
+            Assert.Equal(new object[] { "n1", "n3", "n5", "n7" }, m.Data.Groups.First().Items);
+
+            var tree = new GridModelBuilder<Row>(all.Where(o => o.Id <= 2).AsQueryable(), new GridParams { Page = 1 })
+            {
+                KeyProp = o => o.Id,
+                GetChildren = (o, level) => o.Id == 1 ? all.Where(c => c.Id == 5).AsQueryable() : o.Id == 2 ? Awe.LazyNode : null
+            }.BuildModel();
+            Assert.Equal(new[] { 3, 1 }, tree.Data.Groups.Select(o => o.Nt));
+            Assert.True(tree.Data.Groups.First().Header.Collapsed);
+            Assert.Equal(5, ((Row)tree.Data.Groups.Last().Items.Single()).Id);
+
+            var key = new GridModelBuilder<Row>(Rows(), new GridParams { Key = "4" }) { GetItem = () => all[3] }.BuildModel();
+            Assert.Equal(4, ((Row)key.Data.Items.Single()).Id);
+            Assert.Throws<NullReferenceException>(() => new GridModelBuilder<Row>(Rows(), new GridParams { Key = "4" }).BuildModel());
+        }
+
+        [Fact]
         public void Dlinq_orders_by_dotted_paths_and_comma_separated_binds()
         {
             var byChef = Omu.AwesomeMvc.DynamicQuery.Dlinq.OrderBy(Rows(), new[] { new[] { "Chef.Name", "asc" } });
