@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Microsoft.AspNetCore.Html;
-using Microsoft.AspNetCore.Mvc.Rendering;
 
 namespace Omu.AwesomeMvc
 {

@@ -3,11 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Microsoft.AspNetCore.Mvc.Rendering;
 
 namespace Omu.AwesomeMvc
 {
-    internal static class Extensions
+    internal static partial class Extensions
     {
         /// <summary>
         /// Returns the unobtrusive validation markup for the component, or an empty string when use

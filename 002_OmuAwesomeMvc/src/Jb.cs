@@ -6,9 +6,9 @@ namespace Omu.AwesomeMvc
 	/// Builds a script object literal as text: key:value pairs joined by commas, with no quoting of
 	/// keys.
 	/// </summary>
-	internal class Jb
+	internal partial class Jb
 	{
-		private readonly string k;
+		private string k;
 		private string s = string.Empty;
 
 		public Jb()

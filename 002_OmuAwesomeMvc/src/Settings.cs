@@ -13,6 +13,7 @@ namespace Omu.AwesomeMvc
 		public static Action<CheckBox> CheckboxModFunc;
 		public static string ContextKey = "__AweContextPrefix";
 		public static bool StringFilterIgnoreCase = false;
+		public static bool UseInlineStyleAndJS = true;
 		/// <summary>
 		/// Optional text provider taking a control name and a key, such as ("Lookup", "OkText").
 		/// Returning null keeps the default text.

@@ -120,7 +120,7 @@ namespace Omu.AwesomeWebForms
         /// <summary>
         /// The name and prefix are ignored whenever a control is present.
         /// </summary>
-        internal static string GetId(AweInfo o, string name, string prefix)
+        internal static string GetId(this AweInfo o, string name, string prefix)
         {
             if (o.Control != null)
             {

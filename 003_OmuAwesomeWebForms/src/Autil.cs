@@ -92,12 +92,12 @@ namespace Omu.AwesomeWebForms
         }
 
         internal static ModelMetadata GetMetadata<T, TReturn>(
-            AwesomeHtmlHelper<T> a, Expression<Func<T, TReturn>> expression)
+            this AwesomeHtmlHelper<T> a, Expression<Func<T, TReturn>> expression)
         {
             return ModelMetadata.FromLambdaExpression(expression, a.Html.ViewData);
         }
 
-        internal static string GetExpressionText<T, TReturn>(Expression<Func<T, TReturn>> expression, HtmlHelper html)
+        internal static string GetExpressionText<T, TReturn>(this Expression<Func<T, TReturn>> expression, HtmlHelper html)
         {
             return ExpressionHelper.GetExpressionText(expression);
         }

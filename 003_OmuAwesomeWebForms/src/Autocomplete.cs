@@ -61,7 +61,7 @@ namespace Omu.AwesomeWebForms
             {
                 // An explicitly set property id wins; otherwise one is derived from the field name
                 // using the configured format.
-                propId = propId ?? ia["name"].MakePropId(AwesomeWebForms.Settings.Autocomplete.IdFormat);
+                propId = propId ?? ia["name"].MakePropId(Settings.Autocomplete.IdFormat);
                 // Falls back to the view data value for that property when no value was given.
                 propIdValue = propIdValue ?? ai.Html.ViewData.Eval(propId);
                 // All three values are attribute-encoded because they come from names and model

@@ -53,7 +53,7 @@ namespace Omu.AwesomeWebForms {
         /// Returns null, not an empty array, for a blank string; integer flags become bools through
         /// Util.IntToBool.
         /// </summary>
-        internal static Column[] ToColumns(string gcStr) {
+        internal static Column[] ToColumns(this string gcStr) {
             if (string.IsNullOrWhiteSpace(gcStr)) return null;
             var merged = Autil.Deserialize<Gc[]>(gcStr);
 
@@ -126,7 +126,7 @@ namespace Omu.AwesomeWebForms {
                 return column.MinWidth;
         }
 
-        internal static string ToHg(IEnumerable<HeaderGroup> headerGroups) {
+        internal static string ToHg(this IEnumerable<HeaderGroup> headerGroups) {
             if (headerGroups == null) return string.Empty;
             var hg = headerGroups.Select(o => new Hg {
                 L = o.Level,
@@ -139,7 +139,7 @@ namespace Omu.AwesomeWebForms {
         /// <summary>
         /// Returns an empty string for null input, while ToNsts returns null.
         /// </summary>
-        internal static string ToGc(IEnumerable<Column> columns, GridColumnEvalContext cx = null) {
+        internal static string ToGc(this IEnumerable<Column> columns, GridColumnEvalContext cx = null) {
             if (columns == null) return string.Empty;
             // Materialized once because the columns are enumerated twice, for the total width and
             // for the projection.
@@ -188,7 +188,7 @@ namespace Omu.AwesomeWebForms {
             return tagEval.EvalCfg(cx);
         }
 
-        internal static string ToNsts(IEnumerable<Nest> nests) {
+        internal static string ToNsts(this IEnumerable<Nest> nests) {
             if (nests == null) return null;
             var nsts = nests.Select(o => new Nst {
                 C = o.Name,

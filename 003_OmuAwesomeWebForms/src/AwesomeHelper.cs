@@ -14,7 +14,7 @@ namespace Omu.AwesomeWebForms
     /// Fluent base for the widget helpers. THelper is the concrete type, so each setter returns it
     /// for chaining.
     /// </summary>
-    public abstract class AwesomeHelper<TModel, THelper> : AwesomeHelperBase, IAwesomeHelper<THelper>, IAwesomeHelperParent<THelper>, IValueHelper<THelper>, IPartRender<THelper>, IPartRenderBase, IAweValHelper, IAwePrefHelper, IAweBaseHelper, IHtmlString
+    public abstract class AwesomeHelper<TModel, THelper> : AwesomeHelperBase, IAwesomeHelperParent<THelper>, IValueHelper<THelper>, IPartRender<THelper>, IPartRenderBase, IAweValHelper, IAwePrefHelper, IAweBaseHelper, IHtmlString
         where THelper : AwesomeHelper<TModel, THelper>
     {
         internal string cssClass;

@@ -6,13 +6,13 @@ using System.Web.Script.Serialization;
 
 namespace Omu.AwesomeWebForms
 {
-    public class CheckBox : AwesomeHelperBase, IAwesomeHelper<CheckBox>, IValueHelper<CheckBox>, IPartRender<CheckBox>
+    public class CheckBox : AwesomeHelperBase, IValueHelper<CheckBox>, IPartRender<CheckBox>
     {
         public CheckBox(AweInfo aweInfo) : base(aweInfo)
         {
             // Reads property metadata and the prefix before the global modifier runs, so the
             // modifier sees a configured helper.
-            this.ReadPropMetasAndSetContextPrefix(cfg, aweInfo);
+            Extensions.ReadPropMetasAndSetContextPrefix(cfg, aweInfo);
 
             if (Settings.CheckboxModFunc != null)
                 Settings.CheckboxModFunc(this);
@@ -55,7 +55,7 @@ namespace Omu.AwesomeWebForms
                 return node;
             };
             // Adds the o-chk-field class to the outer field through the fieldAttributes object.
-            chk.HtmlAttributes(new q<string>("o-chk-field"), null);
+            chk.HtmlAttributes(new { @class = "o-chk-field" }, null);
             chk.RenderDisp(Render);
             // Sets the client mod, so this default display is only applied when neither Mod nor
             // RenderDisp was set.

@@ -8,7 +8,7 @@ namespace Omu.AwesomeWebForms
     /// Date picker that renders a text input with popup or inline calendar and passes format and
     /// range options to the script.
     /// </summary>
-    public class DatePicker<TModel> : AwesomeHelperBase, IAwesomeHelper<DatePicker<TModel>>, IValueHelper<DatePicker<TModel>>, IPartRender<DatePicker<TModel>>, IPartRenderBase, IAweValHelper, IAwePrefHelper, IAweBaseHelper, IHtmlString
+    public class DatePicker<TModel> : AwesomeHelperBase, IValueHelper<DatePicker<TModel>>, IPartRender<DatePicker<TModel>>, IPartRenderBase, IAweValHelper, IAwePrefHelper, IAweBaseHelper, IHtmlString
     {
         private string cssClass;
         private string prefix;

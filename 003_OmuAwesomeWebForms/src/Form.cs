@@ -23,7 +23,7 @@ namespace Omu.AwesomeWebForms
     {
       // Configured defaults are read first so the localized texts below can replace them.
       this.ReadSettings(typeof(Settings.Form));
-      this.ReadSettingsTo(this.co, typeof(Settings.Form.ConfirmOptions));
+      Extensions.ReadSettingsTo(this.co, typeof(Settings.Form.ConfirmOptions));
       // A localized text replaces a configured one only when GetText returns non-null, which Setv
       // enforces.
       if (Settings.GetText != null)

@@ -70,7 +70,7 @@ namespace Omu.AwesomeWebForms
         /// <summary>
         /// Defaults to View; the value goes to the client as an int under "prs".
         /// </summary>
-        private Persistence persistence = Persistence.View;
+        private Persistence persistence = AwesomeMvc.Persistence.View;
         private int columnWidth = Settings.Grid.ColumnWidth;
         private bool load = true;
         private IDictionary<string, object> props = new Dictionary<string, object>();
@@ -598,7 +598,7 @@ namespace Omu.AwesomeWebForms
                 .AddBool("sc", sendColumns, false)
                 .AddBool("nenc", !encode, false)
                 .F("md", mods.ToArray())
-                .Add("nmods", nmods.Serialize())
+                .Add("nmods", Autil.Serialize(nmods))
                 .Add("props", props.ToJson())
                 .Add("tag", tag.ToJson());
             // Reads htmlAttr["id"], which is filled by AddIfLacks above unless the caller supplied

@@ -10,7 +10,7 @@ namespace Omu.AwesomeWebForms
     /// Renders a hidden input that carries the bound value plus a visible editor input, with
     /// optional spinners and a clear button, and the script that links them.
     /// </summary>
-    public class TextBox : AwesomeHelperBase, IAwesomeHelper<TextBox>
+    public class TextBox : AwesomeHelperBase
     {
         private IDictionary<string, string> editorHtmlAttributes = new Dictionary<string, string>();
         private IDictionary<string, object> dictHtmlAttributes = new Dictionary<string, object>();
@@ -189,7 +189,7 @@ namespace Omu.AwesomeWebForms
 
             IDictionary<String, String> ai;
             IDictionary<String, String> af;
-            Util.InitAttributes(ai: this.ai, value: value, pref: prefix, cssClass: null, inputAttr: inputHtmlAttributes, inputDictAttr: inputDictHtmlAttributes, fieldAttr: htmlAttributes, fieldDictAttr: dictHtmlAttributes, fieldClass: "awe-txt-field", inAttr: out ai, uiAttr: out af);
+            Util.InitAttributes(ai: this.ai, value: value, svalue: null, prefix: prefix, cssClass: null, inputHtmlAttributes: inputHtmlAttributes, inputDictHtmlAttributes: inputDictHtmlAttributes, htmlAttributes: htmlAttributes, dictHtmlAttributes: dictHtmlAttributes, fieldClass: "awe-txt-field", inAttr: out ai, uiAttr: out af);
             af.AddComposEdFieldClass();
             af.AddClass("o-txtf");
             if (bigSpinButtons)

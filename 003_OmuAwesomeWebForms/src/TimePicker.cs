@@ -253,7 +253,7 @@ namespace Omu.AwesomeWebForms
                 return val.ToNStr();
             };
 
-            Util.InitAttributes(ai: this.ai, value: Opt.Value, svalue: Opt.Svalue, pref: Opt.Prefix, cssClass: Opt.CssClass, inputAttr: Opt.InputAttr, inputDictAttr: null, fieldAttr: Opt.FieldAttr, fieldDictAttr: null, fieldClass: null, inAttr: out ai, uiAttr: out af, enabled: Opt.Enabled ?? true, cf: cf);
+            Util.InitAttributes(ai: this.ai, value: Opt.Value, svalue: Opt.Svalue, prefix: Opt.Prefix, cssClass: Opt.CssClass, inputHtmlAttributes: Opt.InputAttr, inputDictHtmlAttributes: null, htmlAttributes: Opt.FieldAttr, dictHtmlAttributes: null, fieldClass: null, inAttr: out ai, uiAttr: out af, isEnabled: Opt.Enabled ?? true, valueRenderer: cf);
             ai.AddIfLacks("type", "hidden");
             var jb = new Jb("timePicker")
                                       .AddBool("clearBtn", Opt.ClearBtn)

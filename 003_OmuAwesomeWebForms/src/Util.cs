@@ -72,7 +72,7 @@ namespace Omu.AwesomeWebForms
             }
             return string.Empty;
         }
-        internal static string GetUrl(AweInfo ai, string url, string action, string controller, string area, string dataFunc)
+        internal static string GetUrl(AweInfo ai, string url, string action, string controller, string area, string dataFunc = null)
         {
             // With no explicit url, a data function or a missing controller means no load url at
             // all, so the client uses the function or loads nothing.
