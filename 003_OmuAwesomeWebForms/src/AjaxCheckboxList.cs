@@ -30,7 +30,7 @@ namespace Omu.AwesomeWebForms
         {
             IDictionary<string, string> inAttr;
             IDictionary<string, string> uiAttr;
-            InitAttributes("AjaxCheckboxList", "awe-ajaxcheckboxlist-field", out inAttr, out uiAttr);
+            InitAttributes("AjaxCheckboxList", "awe-ajaxcheckboxlist-field", out inAttr, out uiAttr, true);
             // tag.ToJson() is called even when tag is null.
             var jb = new Jb("checkboxList").AddBool("nenc", !encode, false).Adds("nm", inAttr["name"]).AddBool("selectAll", selectAll, false).F("md", mod).Add("tag", tag.ToJson());
             Util.AddCommon(new ComPrms(jb){parents = parents, parameters = parameters, parameterFunc = parameterFunc, dataFunc = dataFunc, enabled = enabled, id = inAttr["id"], url = Util.GetUrl(ai, url, action, controller, area, dataFunc), load = load, type = "checkboxList" });

@@ -230,9 +230,9 @@ namespace Omu.AwesomeWebForms
             return (THelper)this;
         }
 
-        internal void InitAttributes(String conventionControllerNamePostfix, String fieldClass, out IDictionary<string, string> inAttr, out IDictionary<string, string> uiAttr)
+        internal void InitAttributes(String conventionControllerNamePostfix, String fieldClass, out IDictionary<string, string> inAttr, out IDictionary<string, string> uiAttr, bool multi = false)
         {
-            value = Util.InitAttributes(ai, value, svalue, prefix, cssClass, inputHtmlAttributes, inputDictHtmlAttributes, htmlAttributes, dictHtmlAttributes, fieldClass, out inAttr, out uiAttr, enabled, valueRenderer);
+            value = Util.InitAttributes(ai, value, svalue, prefix, cssClass, inputHtmlAttributes, inputDictHtmlAttributes, htmlAttributes, dictHtmlAttributes, fieldClass, out inAttr, out uiAttr, enabled, valueRenderer, multi);
             var name = ai.FullName();
             // The value input is always hidden unless a type attribute is set explicitly.
             inAttr.AddIfLacks("type", "hidden");

@@ -52,7 +52,7 @@ namespace Omu.AwesomeWebForms
     /// </summary>
     private static AweInfo AweInfo<T>(AwesomeHtmlHelper<T> a)
     {
-      return new AweInfo() { Html = a.Html, Page = a.Page };
+      return new AweInfo() { Html = a.Html ?? a.HtmlNg, Page = a.Page };
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ namespace Omu.AwesomeWebForms
     /// </summary>
     private static AweInfo AweInfo<T>(AwesomeHtmlHelper<T> a, string prop)
     {
-      return new AweInfo() { Html = a.Html, Prop = prop, Page = a.Page };
+      return new AweInfo() { Html = a.Html ?? a.HtmlNg, Prop = prop, Page = a.Page };
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ namespace Omu.AwesomeWebForms
     {
       return new AweInfo()
       {
-        Html = a.Html,
+        Html = a.Html ?? a.HtmlNg,
         Metadata = a.GetMetadata(expression),
         Prop = expression.GetExpressionText(a.Html),
         Page = a.Page

@@ -46,6 +46,7 @@ namespace Omu.AwesomeWebForms
             : base(aweInfo)
         {
             Extensions.ReadSettings(this, typeof(Settings.DatePicker));
+            dtformat = Settings.DatePicker.DateFormat;
             Extensions.ReadMetasAndSetContextPrefix(this, aweInfo);
         }
 

@@ -302,7 +302,7 @@ namespace Omu.AwesomeWebForms
         internal override Jb MidRender()
         {
             IDictionary<string, string> attrs, divattr;
-            InitAttributes("MultiLookup", "awe-multilookup-field", out attrs, out divattr);
+            InitAttributes("MultiLookup", "awe-multilookup-field", out attrs, out divattr, true);
 
             var getitemsurl = Util.GetUrl(ai,getItemsUrl, "GetItems", controller, area);
             var searchurl = Util.GetUrl(ai,searchUrl, Settings.Lookup.SearchAction, controller, area);

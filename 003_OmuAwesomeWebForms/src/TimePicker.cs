@@ -15,11 +15,7 @@ namespace Omu.AwesomeWebForms
         private DateTime? value;
         private DateTime? setValue;
         private string prefix;
-        /// <summary>
-        /// This defaults to false and is passed as given to AddDisabled, so the meaning of the flag
-        /// depends on that method.
-        /// </summary>
-        private bool enabled;
+        private bool enabled = true;
         private readonly CultureInfo culture = Autil.CurrentCulture();
         internal object htmlAttributes, inputHtmlAttributes;
         private int minuteStep = 5;
@@ -153,7 +149,15 @@ namespace Omu.AwesomeWebForms
             // and validation.
             fullName = inAttr.AddIfLacks("name", fullName);
             inAttr.AddIfLacks("id", ai.GetId(fullName, prefix));
-            value = (DateTime?)Autil.GetValue(ai, fullName, setValue);
+            // A Web Forms control's posted value is a string, read as DatePicker reads it.
+            var vv = Autil.GetValue(ai, fullName, setValue);
+            if (vv is string)
+            {
+                DateTime parsed;
+                DateTime.TryParse((string)vv, out parsed);
+                vv = parsed;
+            }
+            value = (DateTime?)vv;
             if (value.HasValue)
             {
                 DateTime lval = value.Value;

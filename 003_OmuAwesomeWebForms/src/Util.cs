@@ -231,7 +231,7 @@ namespace Omu.AwesomeWebForms
                 uiAttr.AddClass("awe-disabled");
             return cfg.Value;
         }
-        internal static object InitAttributes(AweInfo ai, object value, string svalue, string prefix, string cssClass, object inputHtmlAttributes, IDictionary<string, object> inputDictHtmlAttributes, object htmlAttributes, IDictionary<string, object> dictHtmlAttributes, string fieldClass, out IDictionary<string, string> inAttr, out IDictionary<string, string> uiAttr, bool isEnabled = true, Func<object, string> valueRenderer = null)
+        internal static object InitAttributes(AweInfo ai, object value, string svalue, string prefix, string cssClass, object inputHtmlAttributes, IDictionary<string, object> inputDictHtmlAttributes, object htmlAttributes, IDictionary<string, object> dictHtmlAttributes, string fieldClass, out IDictionary<string, string> inAttr, out IDictionary<string, string> uiAttr, bool isEnabled = true, Func<object, string> valueRenderer = null, bool multi = false)
         {
             string name = ai.FullName();
             inAttr = Extensions.GetHtmlAttributesDictionary(inputHtmlAttributes, inputDictHtmlAttributes);
@@ -250,6 +250,11 @@ namespace Omu.AwesomeWebForms
             }
             else if (value != null)
             {
+                // With multi, a control's posted CSV string becomes an array, written as JSON.
+                if (multi && value is string)
+                {
+                    value = AinfUtil.CsvStrToArr(ai, (string)value) ?? value;
+                }
                 var type = value.GetType();
                 if (type == typeof(bool))
                 {
