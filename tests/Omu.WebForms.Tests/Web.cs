@@ -64,6 +64,7 @@ namespace Omu.WebForms.Tests
             rd.Values["action"] = "Index";
             var controller = new HomeController();
             controller.ControllerContext = new ControllerContext(new Context(query), rd, controller);
+            controller.ValueProvider = new RouteDataValueProvider(controller.ControllerContext);
             return controller.ControllerContext;
         }
 
