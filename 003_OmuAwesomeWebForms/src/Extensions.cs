@@ -40,7 +40,7 @@ namespace Omu.AwesomeMvc
 
         internal static string FormatWith(this string format, params object[] args)
         {
-            return string.Format(format, args);
+            return format.Fmt(args);
         }
     }
 }
