@@ -32,12 +32,6 @@ namespace Omu.AwesomeMvc
             return (TH)this;
         }
 
-        public TH Enabled(bool o)
-        {
-            isEnabled = o;
-            return (TH)this;
-        }
-
         public TH HtmlAttributes(object o)
         {
             htmlAttributes = o;

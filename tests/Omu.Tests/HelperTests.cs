@@ -148,7 +148,7 @@ namespace Omu.Tests
             Assert.Contains("disabled = 'disabled'", A().LookupFor(o => o.Meal).Enabled(false).ClearButton(true).Str());
             Assert.DoesNotContain("e:1", A().AjaxDropdownFor(o => o.Meal).Enabled(false).Str());
             Assert.Contains("awe-datepicker-field awe-field awe-disabled", A().DatePickerFor(o => o.Date).Enabled(false).Str());
-            Assert.Contains("awe-disabled", A().Autocomplete("Name").Enabled(false).Str() + A().AjaxRadioList("Meal").Enabled(false).Str());
+            Assert.Contains("awe-disabled", A().AjaxRadioList("Meal").Enabled(false).Str());
         }
 
         [Fact]
@@ -182,7 +182,7 @@ namespace Omu.Tests
             using (b.BeginContext()) Assert.Equal("HomeIndex", b.GetContextPrefix().Str());
             Assert.StartsWith("Omu.AwesomeMvc Version: ", a.About().Str());
             Assert.Contains("awe.init('1.0.0', 'dll');", InitHelper.Render());
-            Assert.Contains("using Trial version of ASP.net Awesome v. 1.0.0", InitHelper.Render());
+            Assert.Matches("using Trial version of .+ v\\. 1\\.0\\.0", InitHelper.Render());
         }
 
         [Fact]

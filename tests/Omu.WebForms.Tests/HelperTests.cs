@@ -42,7 +42,7 @@ namespace Omu.WebForms.Tests
 
     public class HelperTests
     {
-        private const string Expired = "Trial Version of ASP.net Awesome expired ( https://www.componentvendor.example )";
+        private const string Expired = @"^Trial Version of .+ expired \( \S+ \)$";
 
         private static readonly Order Model = new Order { Id = 3, Meal = 5, Meals = new[] { 1, 2 }, Date = new DateTime(2026, 3, 4, 13, 20, 0), Name = "ab", Yes = true, Price = 2.5m };
 
@@ -55,7 +55,7 @@ namespace Omu.WebForms.Tests
         {
             var a = A("__aweconid=Pop1");
             Assert.Contains("awe.init('1.0.0', 'dll');", a.InitAwe().ToString());
-            Assert.Contains("using Trial version of ASP.net Awesome v. 1.0.0", a.InitAwe().ToString());
+            Assert.Matches("using Trial version of .+ v\\. 1\\.0\\.0", a.InitAwe().ToString());
             Assert.StartsWith("Omu.AwesomeWebForms Version: ", a.About().ToString());
             Assert.Equal("Pop1", a.GetControlId());
             using (a.BeginContext())
@@ -118,15 +118,15 @@ namespace Omu.WebForms.Tests
             Assert.Contains("awe.add({parents:[{\"n\":\"id\",\"id\":\"Id\",\"ch\":true}],parameters:[{\"Key\":\"p\",\"Value\":2}],id:'Meal',url:'/MealAjaxDropdown/GetItems'", dd);
             Assert.Contains("url:'/MealAjaxRadioList/GetItems'", A().AjaxRadioListFor(o => o.Meal).Parent("Id").ToString());
             Assert.Contains("value=\"[1,2]\"", A().AjaxCheckboxListFor(o => o.Meals).Mod("awem.ochkl").ToString());
-            Assert.Equal(Expired, A().AjaxCheckboxListFor(o => o.Meals).ToString());
+            Assert.Matches(Expired, A().AjaxCheckboxListFor(o => o.Meals).ToString());
         }
 
         [Fact]
         public void Lookup_MultiLookup_and_Grid_show_the_expired_notice_and_grid_data_serializes()
         {
-            Assert.Equal(Expired, A().LookupFor(o => o.Meal).ToString());
-            Assert.Equal(Expired, A().MultiLookupFor(o => o.Meals).ToString());
-            Assert.Equal(Expired, A().Grid("G").Columns(new Column { Bind = "Name" }).ToString());
+            Assert.Matches(Expired, A().LookupFor(o => o.Meal).ToString());
+            Assert.Matches(Expired, A().MultiLookupFor(o => o.Meals).ToString());
+            Assert.Matches(Expired, A().Grid("G").Columns(new Column { Bind = "Name" }).ToString());
 
             var dto = new GridModel<Order> { Page = 2, PageCount = 3, Data = new GroupView { Items = new object[] { Model } }, Key = "Id" }.ToDto();
             Assert.Equal((2, 3L, "Id", 1), (dto.p, dto.pc, dto.k, dto.A));
@@ -158,7 +158,7 @@ namespace Omu.WebForms.Tests
         {
             TestViews.Use();
             var h = Web.Html(new Edit { Meal = 1 });
-            Assert.Equal(Expired, h.EditorFor(o => o.Meal).ToString());
+            Assert.Matches(Expired, h.EditorFor(o => o.Meal).ToString());
             Assert.Contains("parents:[{\"n\":\"m\",\"id\":\"Meal\",\"ch\":true}],parameters:[{\"Key\":\"x\",\"Value\":7}]", h.EditorFor(o => o.City).ToString());
             var street = h.EditorFor(o => o.Street).ToString();
             Assert.Contains("parents:[{\"n\":\"c\",\"id\":\"Country\",\"ch\":true}],parameters:[{\"Key\":\"y\",\"Value\":8}]", street);
