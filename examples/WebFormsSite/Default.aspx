@@ -12,6 +12,7 @@
         <awe:Ocon ID="Meal" runat="server" OnValueChanged="Changed" />
         <awe:Ocon ID="Meals" runat="server" OnValueChanged="Changed" />
         <%= this.Awe().CheckBox("Vegan") %>
+        <%= this.Awe().InitPopup().Name("Details").Url("Meals.ashx?details=1") %>
         <%= this.Awe().Button().Text("Details").OnClick(this.Awe().OpenPopup("Details")) %>
         <asp:Button ID="Save" runat="server" Text="Save" />
         <asp:Label ID="Log" runat="server" EnableViewState="false" />
