@@ -16,12 +16,12 @@ namespace CoreSite.Controllers
 
         public IActionResult Search(string search, int page = 1)
         {
-            return Json(Page(HomeController.Meals.Where(o => o.Name.Contains(search ?? "", StringComparison.OrdinalIgnoreCase)), page));
+            return Json(Page(HomeController.Meals, search, page));
         }
 
-        internal static AjaxListResult Page(IEnumerable<Meal> meals, int page)
+        internal static AjaxListResult Page(IEnumerable<Meal> meals, string search, int page)
         {
-            var items = meals.AsQueryable();
+            var items = meals.Where(o => o.Name.Contains(search ?? "", StringComparison.OrdinalIgnoreCase)).AsQueryable();
             return new AjaxListResult
             {
                 Items = AweUtil.GetPage(items, page, 10).Select(o => new KeyContent(o.Id, o.Name)).ToArray(),
@@ -39,12 +39,12 @@ namespace CoreSite.Controllers
 
         public IActionResult Search(string search, int[] selected, int page = 1)
         {
-            return Json(MealLookupController.Page(HomeController.Meals.Where(o => !selected.Contains(o.Id) && o.Name.Contains(search ?? "", StringComparison.OrdinalIgnoreCase)), page));
+            return Json(MealLookupController.Page(HomeController.Meals.Where(o => !selected.Contains(o.Id)), search, page));
         }
 
         public IActionResult Selected(int[] selected)
         {
-            return Json(MealLookupController.Page(HomeController.Meals.Where(o => selected.Contains(o.Id)), 1));
+            return Json(MealLookupController.Page(HomeController.Meals.Where(o => selected.Contains(o.Id)), null, 1));
         }
     }
 
