@@ -19,7 +19,7 @@ namespace Omu.AwesomeMvc
 		}
 		public AjaxDropdown<T> EditorHtmlAttributes(IDictionary<string, string> o)
 		{
-			editorHtmlAttributes = o;
+			editorHtmlAttributes = new Dictionary<string, string>(o);
 			return this;
 		}
 		public AjaxDropdown<T> Load(bool o)

@@ -38,8 +38,8 @@ namespace Omu.AwesomeMvc
         }
 
         /// <summary>
-        /// The control id is read from the query string on GET and from the form body otherwise.
-        /// Reading Form on a request without form content throws.
+        /// The control id is read from the query string on GET and from the form body otherwise;
+        /// a request without form content has none.
         /// </summary>
         internal static string GetControlId<T>(AwesomeHtmlHelper<T> ahtml)
         {
@@ -48,7 +48,7 @@ namespace Omu.AwesomeMvc
 
             if (req.Method == "GET")
                 return req.Query[an];
-            return ahtml.Html.ViewContext.HttpContext.Request.Form[an];
+            return req.HasFormContentType ? (string)req.Form[an] : null;
         }
 
         internal static string UnobsValid(AweInfo ai)

@@ -75,7 +75,7 @@ namespace Omu.AwesomeMvc
                 .F("itemFunc", itemFunc)
                 .Add("data", Util.ToData(parents))
                 .Add("pars", Util.ToParams(parameters))
-                .Adds("k", Util.MakeId(propId, null))
+                .Adds("k", Util.MakeId(propId, prefix))
                 .Add("c", cache.ToBool())
                 .Adds("ck", cacheKey)
                 .Add("ml", minLength)

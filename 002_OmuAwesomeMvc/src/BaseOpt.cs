@@ -51,8 +51,8 @@ namespace Omu.AwesomeMvc
         {
             set
             {
-                if (value) Decimals = 0;
-                else Decimals = null;
+                if (value) Decimals = null;
+                else Decimals = 0;
             }
         }
 

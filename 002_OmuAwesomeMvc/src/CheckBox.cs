@@ -110,7 +110,7 @@ namespace Omu.AwesomeMvc
             // example, the id "Agree" gives "Agree-awed".
             ea.AddIfLacks("id", id + "-awed");
             if (!cfg.Enabled) {
-                ea.Add("disabled", "disabled");
+                ea.AddIfLacks("disabled", "disabled");
                 cfg.HtmlAttrs.AddClass("awe-disabled");
             }
             // The hidden input carries the submitted value, and the visible checkbox only displays

@@ -175,15 +175,15 @@ namespace Omu.AwesomeMvc
             fullName = inAttr.AddIfLacks("name", fullName);
             inAttr.AddIfLacks("id", AinfUtil.GetId(ai, fullName, prefix));
             // A value found under the field name replaces the one set through Value. String values
-            // are parsed.
+            // are parsed, and one that does not parse is shown as given.
             var dataVal = Autil.GetValue(ai, fullName, value);
             if (dataVal != null) {
                 if (dataVal is DateTime?) {
                     value = (DateTime?)Autil.GetValue(ai, fullName, value);
                 } else {
                     DateTime temp;
-                    DateTime.TryParse((string)dataVal, out temp);
-                    value = temp;
+                    if (DateTime.TryParse((string)dataVal, out temp)) value = temp;
+                    else svalue = svalue ?? (string)dataVal;
                 }
             }
             // Svalue has priority over the DateTime value and is written exactly as given.

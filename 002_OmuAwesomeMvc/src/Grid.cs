@@ -749,8 +749,7 @@ namespace Omu.AwesomeMvc
                 var l = new List<int>();
                 foreach (var id in column.HeaderGroups)
                 {
-                    // An id with no match gives -1, and that index then fails none of the checks
-                    // below.
+                    // An id with no match gives -1, which the index check below rejects.
                     var ind = headerGroupList.FindIndex(o => o.Id == id);
                     l.Add(ind);
                 }
@@ -764,8 +763,7 @@ namespace Omu.AwesomeMvc
                 {
                     foreach (var i in column.HeaderGroupsIndx)
                     {
-                        // Only the upper bound is checked here.
-                        if (headerGroups.Count <= i)
+                        if (i < 0 || headerGroups.Count <= i)
                         {
                             throw new Exception($"Grid [{Awe.Prop}] doesn't have a HeaderGroup with index [{i}] as set in column [{column.Bind}]");
                         }

@@ -79,9 +79,8 @@ namespace Omu.AwesomeMvc
         }
 
         /// <summary>
-        /// Estimated grid width: the sum of the positive widths plus each column's min width or the
-        /// default. Example: widths 100 and 0 with min widths 50 and null, default 120, give
-        /// 100+50+0+120 = 270.
+        /// Estimated grid width: each column's positive width, else its min width or the default.
+        /// Example: widths 100 and 0 with min widths 50 and null, default 120, give 100+120 = 220.
         /// </summary>
         private static int GetGridWidth(IEnumerable<Column> columns)
         {
@@ -92,8 +91,10 @@ namespace Omu.AwesomeMvc
                 {
                     w += o.Width;
                 }
-
-                w += o.MinWidth ?? Settings.Grid.ColumnWidth;
+                else
+                {
+                    w += o.MinWidth ?? Settings.Grid.ColumnWidth;
+                }
             }
             return w;
         }

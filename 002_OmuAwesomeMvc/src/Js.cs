@@ -86,7 +86,7 @@ namespace Omu.AwesomeMvc
 
         public TextBox EditorHtmlAttributes(IDictionary<string, string> o)
         {
-            editorHtmlAttributes = o;
+            editorHtmlAttributes = new Dictionary<string, string>(o);
             return this;
         }
 
@@ -116,7 +116,7 @@ namespace Omu.AwesomeMvc
 
         public TextBox Numeric(bool o = true)
         {
-            showSpinners = true;
+            showSpinners = o;
             numeric = o;
             return this;
         }

@@ -44,9 +44,9 @@ namespace Omu.AwesomeMvc
 			s += string.Format("<div {0}>", dict.DictToHtmlAttr());
 			foreach (var t in tabs)
 			{
-				// Captions, tab classes and content are inserted unencoded, so the content is
-				// taken as raw HTML.
-				s += string.Format("<div data-caption='{0}' class='awe-tab {1}'>{2}</div>", t.Name, t.CssClass, t.Content);
+				// Captions are encoded for their attribute; tab classes and content are inserted
+				// unencoded, so the content is taken as raw HTML.
+				s += string.Format("<div data-caption='{0}' class='awe-tab {1}'>{2}</div>", Autil.Encode(t.Name), t.CssClass, t.Content);
 			}
 
 			s += "</div>";

@@ -260,7 +260,8 @@ namespace Omu.AwesomeMvc
                     cfg.Value = valueRenderer(cfg.Value);
                 }
 
-                var typ = cfg.Value.GetType();
+                // A renderer that gives null leaves the value attribute out.
+                var typ = cfg.Value?.GetType();
                 if (typ == typeof(bool))
                 {
                     // Unlike InitAttributes, false writes no value attribute at all, and only true
@@ -271,12 +272,12 @@ namespace Omu.AwesomeMvc
                     }
                 }
 
-                else if (typ.IsValueType() || typ == typeof(string))
+                else if (typ != null && (typ.IsValueType() || typ == typeof(string)))
                 {
                     inAttrs.AddIfLacks("value", cfg.Value.ToNStr());
                 }
 
-                else
+                else if (typ != null)
                 {
                     inAttrs.AddIfLacks("value", cfg.Value.ToJson());
                 }

@@ -27,11 +27,12 @@ namespace Omu.Tests
         [Fact]
         public void Grid_renders_markup_and_init_script_with_convention_url()
         {
-            var s = Mvc.Html<Row>().Awe().Grid("Meals").PageSize(5).Columns(new Column { Bind = "Name" }).Str();
+            var s = Mvc.Html<Row>().Awe().Grid("Meals").PageSize(5).Columns(new Column { Bind = "Name" }, new Column { Bind = "Id", Width = 100 }, new Column { Bind = "Country", PercentWidth = 50 }).Str();
             Assert.StartsWith("<div id=\"Meals\" class=\"awe-grid awe-nh\"", s);
             Assert.Contains("awe.grid({type:'grid',url:'/MealsGrid/GetItems'", s);
             Assert.Contains("\"P\":\"Name\"", s);
             Assert.Contains("ps:5", s);
+            Assert.Matches("\"P\":\"Country\"[^}]*\"W\":190,", s);
         }
 
         [Fact]

@@ -133,11 +133,16 @@ namespace Omu.Tests
             Assert.Contains("value=\"ab\" type=\"text\" autocomplete=\"off\"", ac);
             Assert.Contains("<input type='hidden' id='NameId' name='NameId' value='' />", ac);
             Assert.Contains("u:'/NameAutocomplete/GetItems'", ac);
+            Assert.Contains("k:'pNameId'", A().AutocompleteFor(o => o.Name).Prefix("p").GeneratePropId(true).Str());
             Assert.Contains("name=\"Date\" id=\"Date\" value=\"03/04/2026\"", A().DatePickerFor(o => o.Date).Str());
+            var bad = Mvc.Html(Model);
+            bad.ViewData["Day"] = "soon";
+            Assert.Contains("value=\"soon\"", bad.Awe().DatePicker("Day").Str());
             Assert.Contains("<input name=\"Date\" id=\"Date\" value=\"13:20\" type=\"hidden\" >", A().TimePickerFor(o => o.Date).Str());
             var tb = A().TextBoxFor(o => o.Price).Numeric(true).Str();
             Assert.Contains("value=\"2.5\"", tb);
             Assert.Contains("awe.txt({i:'Price',num:1", tb);
+            Assert.Null(new NumericInputOpt { AllowDecimals = true }.Decimals);
             Assert.Contains("value=\"true\"", A().CheckBoxFor(o => o.Yes).Str());
         }
 
@@ -162,8 +167,8 @@ namespace Omu.Tests
             Assert.Contains("awe.ic({i:'C-aweic',u:'/z'", a.InitCall("C").Url("/z").Str());
             Assert.Contains("awe.form({", a.Form().Str());
             var controller = new ControllerTests.HomeController { ControllerContext = new Microsoft.AspNetCore.Mvc.ControllerContext(Mvc.Action()) };
-            var tabs = a.Tabs().Name("T").Add("one", "c1").Add("two", a.Html.Partial("_Tab", "2")).Str();
-            Assert.Contains("<div data-caption='one' class='awe-tab '>c1</div><div data-caption='two' class='awe-tab '><p>tab 2</p>", tabs);
+            var tabs = a.Tabs().Name("T").Add("one's", "c1").Add("two", a.Html.Partial("_Tab", "2")).Str();
+            Assert.Contains("<div data-caption='one&#39;s' class='awe-tab '>c1</div><div data-caption='two' class='awe-tab '><p>tab 2</p>", tabs);
             Assert.EndsWith("awe.tabs({i:'T'});});</script>", tabs);
         }
 
@@ -180,6 +185,10 @@ namespace Omu.Tests
             Assert.Equal(string.Empty, a.GetContextPrefix().Str());
             var b = A();
             using (b.BeginContext()) Assert.Equal("HomeIndex", b.GetContextPrefix().Str());
+            var post = Mvc.Action();
+            post.HttpContext.Request.Method = "POST";
+            var c = Mvc.Html(Model, post).Awe();
+            using (c.BeginContext()) Assert.Equal("HomeIndex", c.GetContextPrefix().Str());
             Assert.StartsWith("Omu.AwesomeMvc Version: ", a.About().Str());
             Assert.Contains("awe.init('1.0.0', 'dll');", InitHelper.Render());
             Assert.Matches("using Trial version of .+ v\\. 1\\.0\\.0", InitHelper.Render());
