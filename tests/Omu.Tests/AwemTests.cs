@@ -38,6 +38,12 @@ namespace Omu.Tests
         [Range(1, 10, ErrorMessage = "1-10")] public int Count { get; set; }
     }
 
+    [CustomValidation(typeof(Whole), nameof(Check))]
+    public class Whole
+    {
+        public static ValidationResult Check(Whole o) => new ValidationResult("whole?");
+    }
+
     public class AwemTests
     {
         private static IQueryable<Dish> Dishes() => new[]
@@ -105,6 +111,7 @@ namespace Omu.Tests
             var state = ModelUtil.Validate(new Edited { Count = 11 });
             Assert.False(state.IsValid());
             Assert.Equal("{\"errors\":{\"Name\":[\"name?\"],\"Count\":[\"1-10\"]}}", JsonConvert.SerializeObject(state.ToInlineErrors()));
+            Assert.Equal("{\"errors\":{\"\":[\"whole?\"]}}", JsonConvert.SerializeObject(ModelUtil.Validate(new Whole()).ToInlineErrors()));
         }
 
         [Fact]
@@ -147,7 +154,9 @@ namespace Omu.Tests
             {
                 VbNetUtil.AdjustLookupActionNames();
                 Assert.Contains("/MealLookup/SearchItems", Mvc.Html<object>().Awe().Lookup("Meal").Str());
-                Assert.Contains("/MealsMultiLookup/SelectedItems", Mvc.Html<object>().Awe().MultiLookup("Meals").Str());
+                var m = Mvc.Html<object>().Awe().MultiLookup("Meals").Str();
+                Assert.Contains("searchUrl:'/MealsMultiLookup/SearchItems'", m);
+                Assert.Contains("/MealsMultiLookup/SelectedItems", m);
             }
             finally
             {

@@ -87,10 +87,10 @@ namespace Omu.Awem.Helpers {
         }
 
         /// <summary>
-        /// valProp is not used; the element comes from the helper alone.
+        /// valProp, when given, replaces the helper's own property as the bound value property.
         /// </summary>
         public static Column Inl(this Column column, IAwePrefHelper helper, string valProp = null) {
-            return column.Mod(columnCfg => columnCfg.AddInlElmFunc(cx => helper.GetFilterInlElm()));
+            return column.Mod(columnCfg => columnCfg.AddInlElmFunc(cx => InlHelperUtil.GetFilterInlElm(helper, valProp)));
         }
 
         public static Column Inl(this Column column, string format, string valProp = null) {
