@@ -48,7 +48,7 @@ namespace Omu.AwesomeWebForms
         {
             // This replaces the whole dictionary, so a later id or class is added to the caller's
             // instance.
-            editorHtmlAttributes = attr;
+            editorHtmlAttributes = new Dictionary<string, string>(attr);
             return this;
         }
         public AjaxDropdown<T> Load(bool o)

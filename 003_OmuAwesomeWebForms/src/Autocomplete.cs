@@ -72,9 +72,8 @@ namespace Omu.AwesomeWebForms
                     System.Web.HttpUtility.HtmlAttributeEncode(Convert.ToString(propIdValue)));
             }
 
-            // The key id is built without the prefix here, while the hidden input id above uses
-            // it.
-            var b = new Jb("autocomplete").AddBool("nenc", !encode, false).F("itemFunc", itemFunc).Adds("k", Util.MakeId(propId, null)).Add("c", Util.ToBool(cache)).Adds("ck", cacheKey).Add("ml", minLength).Add("dl", delay).Add("af", Util.ToBool(autofocus)).Add("num", Util.ToBool(numeric));
+            // The key id carries the prefix, as the hidden input id above does.
+            var b = new Jb("autocomplete").AddBool("nenc", !encode, false).F("itemFunc", itemFunc).Adds("k", Util.MakeId(propId, prefix)).Add("c", Util.ToBool(cache)).Adds("ck", cacheKey).Add("ml", minLength).Add("dl", delay).Add("af", Util.ToBool(autofocus)).Add("num", Util.ToBool(numeric));
             Util.AddCommon(new ComPrms(b) { parents = parents, parameters = parameters, dataFunc = dataFunc, enabled = enabled, url = Util.GetUrl(ai, url, action, controller, area, dataFunc), id = ia["id"] });
 
             b.Html = string.Format("<input {1} {0} />{2}", ia.DictToHtmlAttr(), ai.UnobsValid(true), hid);

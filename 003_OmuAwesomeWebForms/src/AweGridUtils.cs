@@ -103,14 +103,14 @@ namespace Omu.AwesomeWebForms {
         }
 
         /// <summary>
-        /// Sums explicit widths plus either MinWidth or the default column width for every column,
-        /// so a column with Width 100 and MinWidth 50 adds 150.
+        /// Sums each column's explicit width, else its MinWidth or the default column width, so a
+        /// column with Width 100 and MinWidth 50 adds 100.
         /// </summary>
         static int GetGridWidth(IEnumerable<Column> columns) {
             var total = 0;
             foreach (var col in columns) {
                 if (col.Width > 0) total += col.Width;
-                total += col.MinWidth > 0 ? col.MinWidth : Settings.Grid.ColumnWidth;
+                else total += col.MinWidth > 0 ? col.MinWidth : Settings.Grid.ColumnWidth;
             }
             return total;
         }

@@ -188,9 +188,8 @@ namespace Omu.AwesomeWebForms
 
             if (!cfg.Enabled)
             {
-                // Add, not AddIfLacks: throws if a disabled attribute was already set through
-                // EditorAttr.
-                editorAttrs.Add("disabled", "disabled");
+                // The attributes live in cfg, so a second render finds disabled already set.
+                editorAttrs.AddIfLacks("disabled", "disabled");
                 cfg.HtmlAttrs.AddClass("awe-disabled");
 
             }

@@ -253,10 +253,9 @@ namespace Omu.AwesomeWebForms
                 else
                 {
                     DateTime v2;
-                    // If the string does not parse, TryParse leaves DateTime.MinValue, which then
-                    // becomes the value.
-                    DateTime.TryParse((string)vv, out v2);
-                    value = v2;
+                    // A string that does not parse, such as a posted typo, is shown as given.
+                    if (DateTime.TryParse((string)vv, out v2)) value = v2;
+                    else svalue = svalue ?? (string)vv;
                 }
             }
 

@@ -660,8 +660,7 @@ namespace Omu.AwesomeWebForms
                 var indices = new List<int>();
                 foreach (var headerGroup in column.HeaderGroups)
                 {
-                    // FindIndex returns -1 for an unknown id, and -1 passes the Count check below,
-                    // so headerGroups[-1] throws ArgumentOutOfRangeException.
+                    // FindIndex returns -1 for an unknown id, which the index check below rejects.
                     var i = lheaderGroups.FindIndex(o => o.Id == headerGroup);
                     indices.Add(i);
                 }
@@ -674,9 +673,8 @@ namespace Omu.AwesomeWebForms
                 if (column.HeaderGroupsIndx == null || column.HeaderGroupsIndx.Length <= 0) continue;
                 foreach (int i in column.HeaderGroupsIndx)
                 {
-                    // Only indices that are too large are caught here, with a message naming the
-                    // grid and column.
-                    if (headerGroups.Count <= i)
+                    // Indices out of range are caught here, with a message naming the grid and column.
+                    if (i < 0 || headerGroups.Count <= i)
                     {
                         throw new Exception("Grid [{0}] doesn\'t have a HeaderGroup with index [{1}] as set in column [{2}]".FormatWith(Awe.Prop, i, column.Bind));
                     }

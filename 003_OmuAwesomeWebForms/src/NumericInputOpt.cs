@@ -7,11 +7,11 @@ namespace Omu.AwesomeWebForms
         public int? Decimals { get; set; }
 
         /// <summary>
-        /// Write-only. Note the mapping: true sets Decimals to 0, and false clears it to null.
+        /// Write-only. True clears Decimals to null, the default precision, and false sets it to 0.
         /// </summary>
         public bool AllowDecimals
         {
-            set { if (value) Decimals = 0; else Decimals = null; }
+            set { if (value) Decimals = null; else Decimals = 0; }
         }
 
         public double? Max { get; set; }

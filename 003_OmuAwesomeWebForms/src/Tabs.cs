@@ -70,9 +70,9 @@ namespace Omu.AwesomeWebForms
                 }
                 else
                 {
-                    // The data-caption attribute carries the plain title for panes whose button
-                    // was generated here.
-                    str += string.Format("<div data-caption='{0}' class='{1}' {2}>{3}</div>", tab.Name, inclass, display, tab.Content);
+                    // The data-caption attribute carries the title, encoded for the attribute, for
+                    // panes whose button was generated here.
+                    str += string.Format("<div data-caption='{0}' class='{1}' {2}>{3}</div>", Autil.Encode(tab.Name), inclass, display, tab.Content);
                 }
                 first2 = false;
             }

@@ -95,7 +95,7 @@ namespace Omu.AwesomeWebForms
         {
             if (o != null)
             {
-                editorHtmlAttributes = o;
+                editorHtmlAttributes = new Dictionary<string, string>(o);
             }
             if (objAttr != null)
             {
@@ -129,12 +129,11 @@ namespace Omu.AwesomeWebForms
         }
 
         /// <summary>
-        /// Spinners are switched on even when called with false, so Numeric(false) still shows
-        /// them.
+        /// Spinners follow numeric mode, so Numeric(false) shows none.
         /// </summary>
         public TextBox Numeric(bool o = true)
         {
-            showSpinners = true;
+            showSpinners = o;
             numeric = o;
             return this;
         }

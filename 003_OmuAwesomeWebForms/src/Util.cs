@@ -203,7 +203,8 @@ namespace Omu.AwesomeWebForms
                 {
                     cfg.Value = valueRenderer.Invoke(cfg.Value);
                 }
-                var type = cfg.Value.GetType();
+                // A renderer that gives null leaves the value attribute out.
+                var type = cfg.Value?.GetType();
                 if (type == typeof(bool))
                 {
                     // A false bool writes no value attribute at all; true becomes "true".
@@ -212,11 +213,11 @@ namespace Omu.AwesomeWebForms
                         inAttr.AddIfLacks("value", cfg.Value.ToString().ToLower());
                     }
                 }
-                else if (Autil.IsValueType(type) || type == typeof(string))
+                else if (type != null && (Autil.IsValueType(type) || type == typeof(string)))
                 {
                     inAttr.AddIfLacks("value", cfg.Value.ToNStr());
                 }
-                else
+                else if (type != null)
                 {
                     // Reference types other than string are written as JSON, so lists and objects
                     // reach the client intact.

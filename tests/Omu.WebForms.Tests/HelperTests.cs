@@ -78,6 +78,10 @@ namespace Omu.WebForms.Tests
             Assert.Contains("<input name=\"Date\" id=\"Date\" value=\"13:20\" type=\"hidden\" >", A().TimePickerFor(o => o.Date).ToString());
             Assert.Contains("value=\"08:05\"", A().TimePicker(new TimePickerOpt { Name = "Start", Value = new DateTime(2026, 1, 1, 8, 5, 0) }).ToString());
             Assert.Contains("u:'/NameAutocomplete/GetItems'".Replace("u:", "url:"), A().AutocompleteFor(o => o.Name).ToString());
+            Assert.Contains("k:'pNameId'", A().AutocompleteFor(o => o.Name).Prefix("p").GeneratePropId(true).ToString());
+            var off = A().CheckBoxFor(o => o.Yes).Enabled(false);
+            off.GetParts();
+            Assert.Contains("disabled=\"disabled\"", off.ToString());
 
             Assert.Contains("name=\"Name\" id=\"Name\" class=\"awe-val\" value=\"ab\"", U().TextBox("Name").ToString());
             Assert.Contains("value=\"03/04/2026\"", U().DatePicker("Date").ToString());
@@ -131,6 +135,8 @@ namespace Omu.WebForms.Tests
             var dto = new GridModel<Order> { Page = 2, PageCount = 3, Data = new GroupView { Items = new object[] { Model } }, Key = "Id" }.ToDto();
             Assert.Equal((2, 3L, "Id", 1), (dto.p, dto.pc, dto.k, dto.A));
             Assert.Same(Model, dto.dt.it.Single());
+            var cs = new GridParams { Columns = new[] { new Column { Bind = "Name" }, new Column { Bind = "Id", Width = 100 }, new Column { Bind = "Country", PercentWidth = 50 } } }.Cs;
+            Assert.Matches("\"P\":\"Country\"[^}]*\"W\":190,", cs);
 
             var list = AweUtil.BuildList(new[] { "a", "b", "c" }.AsQueryable(), 1, 2, o => new KeyContent(o, o.ToUpper()));
             Assert.True(list.d.m);
@@ -149,7 +155,7 @@ namespace Omu.WebForms.Tests
             Assert.Contains("type:'pf',ot:'OK',ct:'Cancel'", a.InitPopupForm().Name("PF").Url("/y").ToString());
             Assert.Contains("awe.ic({parents:[],parameters:[],id:'C-aweic',url:'/z'", a.InitCall("C").Url("/z").ToString());
             Assert.Contains("awe.form({", a.Form().ToString());
-            Assert.Contains("<div data-caption='t1' class='awe-tab ' >c1</div>", a.Tabs().Name("T").Add("t1", "c1").ToString());
+            Assert.Contains("<div data-caption='t1&#39;s' class='awe-tab ' >c1</div>", a.Tabs().Name("T").Add("t1's", "c1").ToString());
             Assert.Contains("awe.activePanel({id:'Pan',url:'/panel'", a.ActivePanel(new ActivePanelOpt { Name = "Pan", Url = "/panel" }).ToString());
         }
 
@@ -190,6 +196,12 @@ namespace Omu.WebForms.Tests
             sw = new StringWriter();
             time.RenderControl(new HtmlTextWriter(sw));
             Assert.Contains("value=\"13:20\"", sw.ToString());
+
+            var date = new Ocon { ID = "Date", Value = "soon" };
+            date.DatePicker();
+            sw = new StringWriter();
+            date.RenderControl(new HtmlTextWriter(sw));
+            Assert.Contains("value=\"soon\"", sw.ToString());
         }
 
         [Fact]
