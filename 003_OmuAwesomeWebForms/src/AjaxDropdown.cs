@@ -46,8 +46,8 @@ namespace Omu.AwesomeWebForms
         }
         public AjaxDropdown<T> EditorHtmlAttributes(IDictionary<string, string> attr)
         {
-            // This replaces the whole dictionary, so a later id or class is added to the caller's
-            // instance.
+            // This replaces the whole dictionary with a copy, so a later id or class stays off the
+            // caller's instance.
             editorHtmlAttributes = new Dictionary<string, string>(attr);
             return this;
         }

@@ -41,7 +41,8 @@ namespace Omu.Awem.Utils
         {
             foreach (var result in results)
             {
-                // Results with no member names are added under the empty name, for the whole object.
+                // Results with no member names are added under the empty name, for the whole
+                // object.
                 foreach (var memberName in result.MemberNames.DefaultIfEmpty(string.Empty))
                 {
                     Add(memberName, result.ErrorMessage);
