@@ -34,8 +34,7 @@ namespace Omu.Awem.Helpers
         private static string getName(Column column) {
             // Unbound columns get a fresh Guid on every call, so two calls for one column yield
             // different names.
-            var name = column.Bind ?? Guid.NewGuid().ToString();
-            return name;
+            return column.Bind ?? Guid.NewGuid().ToString();
         }
 
 		public static Column Flt(this Column column, IAweValHelper helper, string valProp = null) {

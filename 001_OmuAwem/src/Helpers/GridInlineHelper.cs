@@ -38,7 +38,7 @@ namespace Omu.Awem.Helpers {
             // Null Ids pass through unchanged, without a prefix.
             if (!opt.NoContext && ids != null) {
                 var contextPrefix = AweUtil.GetContextPrefix(grid.Awe.Html);
-                var contextedIds = new System.Collections.Generic.List<string>();
+                var contextedIds = new List<string>();
                 foreach (var id in ids) {
                     contextedIds.Add(contextPrefix + id);
                 }

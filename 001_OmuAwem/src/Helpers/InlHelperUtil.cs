@@ -1,5 +1,4 @@
 using System;
-using Omu.Awem.Helpers;
 using Omu.AwesomeMvc;
 
 namespace Omu.Awem.Helpers
@@ -17,7 +16,7 @@ namespace Omu.Awem.Helpers
             Tuple<string, string,string> forms = GetFormats(helper);
             // Without valProp the helper's own Prop is used for both valProp and modelProp.
             var prop = valProp ?? helper.Awe.Prop;
-            var elm = new FilterInlElm
+            return new FilterInlElm
                 {
                     format = forms.Item1,
                     strFunc = forms.Item2,
@@ -25,7 +24,6 @@ namespace Omu.Awem.Helpers
                     valProp = prop,
                     modelProp = prop,
                 };
-            return elm;
         }
 
         public static Tuple<string, string, string> GetFormats(IAwePrefHelper helper)

@@ -18,11 +18,11 @@ namespace Omu.Awem.Utils
             if (bind.Contains("."))
             {
                 
-                var tryToMatch = bind.Split('.');
+                var segments = bind.Split('.');
                 var type = typeof (TModel);
-                for (var i = 0; i < tryToMatch.Length; i++)
+                for (var i = 0; i < segments.Length; i++)
                 {
-                    var property = type.GetProperty(tryToMatch[i]);
+                    var property = type.GetProperty(segments[i]);
                     type = property.PropertyType;
                     if (prop != null) prop = Expression.MakeMemberAccess(prop, property);
                     else prop = Expression.MakeMemberAccess(itmParam, property);
@@ -54,9 +54,9 @@ namespace Omu.Awem.Utils
                 // Each lambda body must be a plain member access such as x => x.Name; anything
                 // else fails this cast.
                 var prop = (MemberExpression)propExpr.Body;
-                var dispatchExpression = MakeContains<TModel>(propExpr.Parameters, Expression.Constant(val, typeof(string)), prop);
-                if (result == null) result = dispatchExpression;
-                else result = result.Or(dispatchExpression);
+                var condition = MakeContains<TModel>(propExpr.Parameters, Expression.Constant(val, typeof(string)), prop);
+                if (result == null) result = condition;
+                else result = result.Or(condition);
             }
             return result;
         }
@@ -71,9 +71,9 @@ namespace Omu.Awem.Utils
             {
  
                 var prop = (MemberExpression)propExpr.Body;
-                var dispatchExpression = MakeContains<TModel>(propExpr.Parameters, Expression.Constant(k, typeof(string)), prop);
-                if (result == null) result = dispatchExpression;
-                else result = result.And(dispatchExpression);
+                var condition = MakeContains<TModel>(propExpr.Parameters, Expression.Constant(k, typeof(string)), prop);
+                if (result == null) result = condition;
+                else result = result.And(condition);
             }
             return result;
         }
@@ -86,9 +86,9 @@ namespace Omu.Awem.Utils
             {
                 var prop = (MemberExpression)propExpr.Body;
                 // val must be a string or null; any other type fails this cast.
-                var dispatchExpression = MakeIndexOf<TModel>(propExpr.Parameters, Expression.Constant((string)val, typeof(string)), prop);
-                if (result == null) result = dispatchExpression;
-                else result = result.Or(dispatchExpression);
+                var condition = MakeIndexOf<TModel>(propExpr.Parameters, Expression.Constant((string)val, typeof(string)), prop);
+                if (result == null) result = condition;
+                else result = result.Or(condition);
             }
             return result;
         }
@@ -96,9 +96,8 @@ namespace Omu.Awem.Utils
         private static Expression<Func<TModel, bool>> MakeContains<TModel>(IEnumerable<ParameterExpression> parameters, Expression argument, MemberExpression prop)
         {
             var method = typeof(string).GetMethod("Contains", new[] { typeof(string), });
-            var result = Expression.Call(prop, method, argument);
-            var lambda = Expression.Lambda<Func<TModel, bool>>(result, parameters);
-            return lambda;
+            var call = Expression.Call(prop, method, argument);
+            return Expression.Lambda<Func<TModel, bool>>(call, parameters);
         }
 
         public static Expression<Func<TModel, bool>> IndexOf<TModel>(object val, string bind)
@@ -117,10 +116,9 @@ namespace Omu.Awem.Utils
                 {
                     argument, Expression.Constant(StringComparison.InvariantCultureIgnoreCase)
                 };
-            var result = Expression.Call(prop, method, exprs);
-            var comparison = Expression.GreaterThan(result, Expression.Constant(-1));
-            var lambda = Expression.Lambda<Func<TModel, bool>>(comparison, parameters);
-            return lambda;
+            var call = Expression.Call(prop, method, exprs);
+            var comparison = Expression.GreaterThan(call, Expression.Constant(-1));
+            return Expression.Lambda<Func<TModel, bool>>(comparison, parameters);
         }
     }
 }

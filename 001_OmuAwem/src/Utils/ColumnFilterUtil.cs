@@ -85,8 +85,8 @@ namespace Omu.Awem.Utils
             // Settings.StringFilterIgnoreCase is read once when the rule is built, not each time
             // the query runs.
             return Settings.StringFilterIgnoreCase
-                ? (Func<object, Expression<Func<TModel, bool>>>)((val) => AweExprUtil.IndexOf<TModel>(val, propName))
-                : ((val) => AweExprUtil.ContainsExpr<TModel>((string)val, propName));
+                ? (val) => AweExprUtil.IndexOf<TModel>(val, propName)
+                : (val) => AweExprUtil.ContainsExpr<TModel>((string)val, propName);
         }
 
         public static Func<object, Expression<Func<TModel, bool>>> OpQuery<TModel,TValue>(string propName, string opValue)
@@ -100,25 +100,25 @@ namespace Omu.Awem.Utils
 
                 var p = Expression.Parameter(typeof(TModel));
                 MemberExpression field = AweExprUtil.GetBindMemberExpression<TModel>(p, propName);
-                var y = Expression.Constant(changed, tvalue);
+                var constant = Expression.Constant(changed, tvalue);
 
                 if (opValue == "<")
-                    return Expression.Lambda<Func<TModel, bool>>(Expression.LessThan(field, y), p);
+                    return Expression.Lambda<Func<TModel, bool>>(Expression.LessThan(field, constant), p);
 
                 if (opValue == "<=")
-                    return Expression.Lambda<Func<TModel, bool>>(Expression.LessThanOrEqual(field, y), p);
+                    return Expression.Lambda<Func<TModel, bool>>(Expression.LessThanOrEqual(field, constant), p);
 
                 if (opValue == ">")
-                    return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThan(field, y), p);
+                    return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThan(field, constant), p);
 
                 if (opValue == ">=")
-                    return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThanOrEqual(field, y), p);
+                    return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThanOrEqual(field, constant), p);
 
                 if (opValue == "!=")
-                    return Expression.Lambda<Func<TModel, bool>>(Expression.NotEqual(field, y), p);
+                    return Expression.Lambda<Func<TModel, bool>>(Expression.NotEqual(field, constant), p);
 
                 if (opValue == "=")
-                    return Expression.Lambda<Func<TModel, bool>>(Expression.Equal(field, y), p);
+                    return Expression.Lambda<Func<TModel, bool>>(Expression.Equal(field, constant), p);
                 
                 throw new ArgumentException("uknown filter operator [" + opValue + "]");
             }
@@ -133,25 +133,25 @@ namespace Omu.Awem.Utils
             MemberExpression field = AweExprUtil.GetBindMemberExpression<TModel>(p, propName);
             // The member type must match TValue, or Expression.LessThan and the other comparisons
             // throw.
-            var y = Expression.Constant(changed, typeof(TValue));
+            var constant = Expression.Constant(changed, typeof(TValue));
 
             if (opValue == "<")
-                return Expression.Lambda<Func<TModel, bool>>(Expression.LessThan(field, y), p);
+                return Expression.Lambda<Func<TModel, bool>>(Expression.LessThan(field, constant), p);
 
             if (opValue == "<=")
-                return Expression.Lambda<Func<TModel, bool>>(Expression.LessThanOrEqual(field, y), p);
+                return Expression.Lambda<Func<TModel, bool>>(Expression.LessThanOrEqual(field, constant), p);
 
             if (opValue == ">")
-                return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThan(field, y), p);
+                return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThan(field, constant), p);
 
             if (opValue == ">=")
-                return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThanOrEqual(field, y), p);
+                return Expression.Lambda<Func<TModel, bool>>(Expression.GreaterThanOrEqual(field, constant), p);
 
             if (opValue == "!=")
-                return Expression.Lambda<Func<TModel, bool>>(Expression.NotEqual(field, y), p);
+                return Expression.Lambda<Func<TModel, bool>>(Expression.NotEqual(field, constant), p);
 
             if (opValue == "=")
-                return Expression.Lambda<Func<TModel, bool>>(Expression.Equal(field, y), p);
+                return Expression.Lambda<Func<TModel, bool>>(Expression.Equal(field, constant), p);
 
             // Only <, <=, >, >=, != and = are accepted.
             throw new ArgumentException("uknown filter operator [" + opValue + "]");

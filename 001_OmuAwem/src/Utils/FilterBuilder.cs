@@ -45,9 +45,8 @@ namespace Omu.Awem.Utils
                 if (frules.ContainsKey(prop))
                 {
                     var filRule = frules[prop];
-                    var tmp = query;
                     if (name == prop && !filRule.SelfQuery)
-                        return tmp ?? query;
+                        return query;
                     query = incQueryForProp(prop, query) ?? query;
                 }
             }
@@ -95,8 +94,7 @@ namespace Omu.Awem.Utils
                 if (frules.ContainsKey(prop))
                 {
                     var filRule = frules[prop];
-                    IQueryable<TEntity> queryFromCurrentProp = null;
-                    queryFromCurrentProp = incQueryForProp(prop, query);
+                    var queryFromCurrentProp = incQueryForProp(prop, query);
                     if (filRule.GetData != null)
                     {
                         // Options reflect earlier filters only, unless SelfQuery; a repeated name

@@ -1,7 +1,4 @@
-using System.Linq;
 using Omu.AwesomeMvc;
-using System.Linq.Expressions;
-using Omu.Awem.Helpers;
 
 namespace Omu.Awem.Utils
 {
