@@ -46,8 +46,8 @@ namespace Omu.AwesomeMvc
             {
                 if (info.NodeItem != null) return new GroupHeader { Item = map(info.NodeItem) };
                 var first = info.Items.First();
-                var stValN = GetStrValN(info.Column, first);
-                return new GroupHeader { Content = info.Header + ": " + Autil.HtmlEncode(stValN), Collapsed = false };
+                var firstValue = GetStrValN(info.Column, first);
+                return new GroupHeader { Content = info.Header + ": " + Autil.HtmlEncode(firstValue), Collapsed = false };
             };
 
             makeFooter = delegate { return null; };
@@ -321,11 +321,11 @@ namespace Omu.AwesomeMvc
             var val = AweUtil.GetColumnValue(propName, o);
             var res = string.Empty;
             if (val == null) return string.Empty;
-            var first = false;
+            var notFirst = false;
             foreach (var item in val.Where(v => v != null))
             {
-                if (first) res += " ";
-                first = true;
+                if (notFirst) res += " ";
+                notFirst = true;
                 var type = item.GetType();
                 if (type == typeof(DateTime) || type == typeof(DateTime?))
                 {
@@ -399,12 +399,12 @@ namespace Omu.AwesomeMvc
                         Header = groupNames[groupIndex],
                         Level = level
                     };
-                    var header = MakeKey(key, groupIndex, groupColumn, value);
-                    var subResult = BuildGroupView(current.ToArray(), groupColumns, groupNames, groupIndex + 1, header);
+                    var groupKey = MakeKey(key, groupIndex, groupColumn, value);
+                    var subResult = BuildGroupView(current.ToArray(), groupColumns, groupNames, groupIndex + 1, groupKey);
                     subResult.Header = makeHeader(info);
                     // A header key set by MakeHeader is kept; otherwise the generated one is used
                     // so the client can remember expanded state.
-                    subResult.Header.Key = subResult.Header.Key ?? header;
+                    subResult.Header.Key = subResult.Header.Key ?? groupKey;
                     subResult.Footer = makeFooter(info);
                     groups.Add(subResult);
                     current = new List<T> { item };
@@ -422,10 +422,10 @@ namespace Omu.AwesomeMvc
                         Header = groupNames[groupIndex],
                         Level = level
                     };
-                    var header = MakeKey(key, groupIndex, groupColumn, value);
-                    var subResult = BuildGroupView(current.ToArray(), groupColumns, groupNames, groupIndex + 1, header);
+                    var groupKey = MakeKey(key, groupIndex, groupColumn, value);
+                    var subResult = BuildGroupView(current.ToArray(), groupColumns, groupNames, groupIndex + 1, groupKey);
                     subResult.Header = makeHeader(info);
-                    subResult.Header.Key = subResult.Header.Key ?? header;
+                    subResult.Header.Key = subResult.Header.Key ?? groupKey;
                     subResult.Footer = makeFooter(info);
                     groups.Add(subResult);
                 }
@@ -446,50 +446,49 @@ namespace Omu.AwesomeMvc
             {
                 // A null result is treated as no children.
                 var children = (getChildren(item, nodeLevel + 1) ?? Enumerable.Empty<T>().AsQueryable());
-                var ch = children as IQueryable<T>;
-                // Reference comparison: only the exact string instance "lazy" marks a lazy node.
-                var lazy = children == (object)"lazy";
-                if (ch == null && !lazy)
+                var childItems = children as IQueryable<T>;
+                // Reference comparison: only the exact string instance Awe.LazyNode marks a lazy node.
+                var lazy = children == (object)Awe.LazyNode;
+                if (childItems == null && !lazy)
                     throw new ArgumentException("getChildren should return an IQueryable<T> or Awe.LazyNode");
                 // Children are sorted like the page, but they are not paged.
-                if (ch != null && orderParms != null)
-                    ch = OrderByFunc(ch, orderParms.ToArray());
-                if (lazy || ch.Any())
+                if (childItems != null && orderParms != null)
+                    childItems = OrderByFunc(childItems, orderParms.ToArray());
+                if (lazy || childItems.Any())
                 {
 
                     var value = GetStrVal(Key, item);
                     var itemKey = MakeNodeKey(key, value);
-                    var collapse = lazy;
 
-                    var subResult = new GroupView<T> { Nt = lazy ? 3 : 1 };
+                    var subResult = new GroupView<T> { Nt = lazy ? NodeType.Lazy : NodeType.Node };
                     subResult.Header = makeHeader(new GroupInfo<T>
                     {
-                        Items = ch,
+                        Items = childItems,
                         NodeItem = item,
                         Level = level,
                         NodeLevel = nodeLevel,
-                        Lazy = collapse
+                        Lazy = lazy
                     });
                     subResult.Header.Key = subResult.Header.Key ?? itemKey;
-                    if (collapse)
+                    if (lazy)
                         subResult.Header.Collapsed = true;
                     else
-                        BuildNode(subResult, ch, itemKey, level, nodeLevel + 1);
+                        BuildNode(subResult, childItems, itemKey, level, nodeLevel + 1);
                     groups.Add(subResult);
                 }
                 else
                 {
                     if (nodeLevel > treeHeight) treeHeight = nodeLevel;
-                    // Neighbouring leaves share one Nt 2 group so they are not wrapped one per
-                    // item.
-                    if (groups.Count == 0 || groups.Last().Nt != 2)
-                        groups.Add(new GroupView<T> { Items = new List<object> { map(item) }, Nt = 2 });
+                    // Neighbouring leaves share one NodeType.Items group so they are not wrapped one
+                    // per item.
+                    if (groups.Count == 0 || groups.Last().Nt != NodeType.Items)
+                        groups.Add(new GroupView<T> { Items = new List<object> { map(item) }, Nt = NodeType.Items });
                     else
                         groups.Last().Items.Add(map(item));
                 }
             }
             // When all children are leaves, they go straight into Items with no wrapper group.
-            if (groups.Count == 1 && groups[0].Nt == 2)
+            if (groups.Count == 1 && groups[0].Nt == NodeType.Items)
             {
                 result.Items = groups[0].Items;
                 return;
