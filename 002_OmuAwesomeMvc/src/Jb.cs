@@ -8,8 +8,8 @@ namespace Omu.AwesomeMvc
 	/// </summary>
 	internal partial class Jb
 	{
-		private string k;
-		private string s = string.Empty;
+		private string methodName;
+		private string pairs = string.Empty;
 
 		public Jb()
 		{
@@ -17,16 +17,16 @@ namespace Omu.AwesomeMvc
 		}
 		public string Html { get; set; }
 
-		public Jb(string k)
+		public Jb(string methodName)
 		{
-			this.k = k;
+			this.methodName = methodName;
 		}
 
 
 
 		private string Comma()
 		{
-			if (s != string.Empty) return ",";
+			if (pairs != string.Empty) return ",";
 			return string.Empty;
 		}
 
@@ -36,7 +36,7 @@ namespace Omu.AwesomeMvc
 		public Jb F(string key, string val)
 		{
 			if (String.IsNullOrEmpty(val)) return this;
-			s += Comma() + key + ":" + val;
+			pairs += Comma() + key + ":" + val;
 			return this;
 		}
 
@@ -44,7 +44,7 @@ namespace Omu.AwesomeMvc
 		{
 			if (val != null && val.Length != 0)
 			{
-				s += Comma() + key + ":[" + string.Join(",", val) + "]";
+				pairs += Comma() + key + ":[" + string.Join(",", val) + "]";
 			}
 			return this;
 		}
@@ -53,7 +53,7 @@ namespace Omu.AwesomeMvc
 		/// </summary>
 		public Jb Adds(string key, string val)
 		{
-			s += Comma() + key + ":'" + Util.JsEncode(val) + "'";
+			pairs += Comma() + key + ":'" + Util.JsEncode(val) + "'";
 			return this;
 		}
 		public Jb Addsv(string key, string val)
@@ -68,7 +68,7 @@ namespace Omu.AwesomeMvc
 		public Jb Add(string key, string val)
 		{
 			if (!string.IsNullOrWhiteSpace(val))
-				s += Comma() + key + ":" + val;
+				pairs += Comma() + key + ":" + val;
 			return this;
 		}
 
@@ -80,12 +80,12 @@ namespace Omu.AwesomeMvc
 
 		public Jb Add(string key, int val)
 		{
-			s += Comma() + key + ":" + val;
+			pairs += Comma() + key + ":" + val;
 			return this;
 		}
 		public Jb AddInt(string key, int val)
 		{
-			s += Comma() + key + ":" + val;
+			pairs += Comma() + key + ":" + val;
 			return this;
 		}
 
@@ -105,34 +105,34 @@ namespace Omu.AwesomeMvc
 		/// </summary>
 		public Jb AddJsDate(string key, DateTime? date)
 		{
-			if (date != null) s += Comma() + key + ":" + string.Format("new Date({0}, {1}, {2})", date.Value.Year, date.Value.Month - 1, date.Value.Day);
+			if (date != null) pairs += Comma() + key + ":" + string.Format("new Date({0}, {1}, {2})", date.Value.Year, date.Value.Month - 1, date.Value.Day);
 			return this;
 		}
 
 
 		public string Call()
 		{
-			return "awe." + k + "({" + s + "});";
+			return "awe." + methodName + "({" + pairs + "});";
 		}
 
 		public bool IsEmpty()
 		{
-			return string.IsNullOrWhiteSpace(s);
+			return string.IsNullOrWhiteSpace(pairs);
 		}
 
 		public string GetJsonObj()
 		{
-			return "{" + s + "}";
+			return "{" + pairs + "}";
 		}
 
 		public string ToScript(string method)
 		{
-			return "<script type=\"text/javascript\">jQuery(function(){awe." + method + "({" + s + "});});</script>";
+			return "<script type=\"text/javascript\">jQuery(function(){awe." + method + "({" + pairs + "});});</script>";
 		}
 
 		public override string ToString()
 		{
-			return "<script type=\"text/javascript\">jQuery(function(){awe." + k + "({" + s + "});});</script>";
+			return "<script type=\"text/javascript\">jQuery(function(){awe." + methodName + "({" + pairs + "});});</script>";
 		}
 
 		public string GetSyncScript()
@@ -142,7 +142,7 @@ namespace Omu.AwesomeMvc
 
 		public string GetFuncCall()
 		{
-			return "awe." + k + "({" + s + "})";
+			return "awe." + methodName + "({" + pairs + "})";
 		}
 		public string[] GetParts()
 		{

@@ -10,8 +10,8 @@ namespace Omu.AwesomeMvc
         /// </summary>
         public string MethodName
         {
-            get { return k; }
-            set { k = value; }
+            get { return methodName; }
+            set { methodName = value; }
         }
 
         /// <summary>
