@@ -45,8 +45,8 @@ namespace Omu.AwesomeMvc
 		internal override Jb MidRender()
 		{
 			IDictionary<string, string> attributes;
-			IDictionary<string, string> wrapprAttributes;
-			InitAttributes("AjaxDropdown", "awe-ajaxdropdown-field", out attributes, out wrapprAttributes, false);
+			IDictionary<string, string> wrapperAttributes;
+			InitAttributes("AjaxDropdown", "awe-ajaxdropdown-field", out attributes, out wrapperAttributes, false);
 			// The select's id derives from the hidden input id, e.g. "Country" becomes
 			// "Country-awed", unless the caller gave one.
 			editorHtmlAttributes.AddIfLacks("id", attributes["id"] + "-awed");
@@ -60,7 +60,7 @@ namespace Omu.AwesomeMvc
 
 			// The hidden input holds the bound value and validation attributes; the empty select
 			// is filled on the client.
-			jb.Html = $@"<div {Extensions.DictToHtmlAttr(wrapprAttributes)}><input data-notr='1' {Extensions.DictToHtmlAttr(attributes)} {Extensions.UnobsValid(ai, unobsValid)} /><select {Extensions.DictToHtmlAttr(editorHtmlAttributes)} ></select></div>";
+			jb.Html = $@"<div {Extensions.DictToHtmlAttr(wrapperAttributes)}><input data-notr='1' {Extensions.DictToHtmlAttr(attributes)} {Extensions.UnobsValid(ai, unobsValid)} /><select {Extensions.DictToHtmlAttr(editorHtmlAttributes)} ></select></div>";
 			return jb;
 		}
 	}

@@ -9,32 +9,32 @@ namespace Omu.AwesomeMvc
 		/// Hidden from IntelliSense; the write-only properties fill this dto for serialization.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public AjaxListResultDto d => o;
-		private readonly AjaxListResultDto o = new AjaxListResultDto();
+		public AjaxListResultDto d => dto;
+		private readonly AjaxListResultDto dto = new AjaxListResultDto();
 
 		public IEnumerable<KeyContent> Items
 		{
-			set { o.it = value; }
+			set { dto.it = value; }
 		}
 
 		public bool More
 		{
-			set { o.m = value; }
+			set { dto.m = value; }
 		}
 
 		public string Content
 		{
-			set { o.c = value; }
+			set { dto.c = value; }
 		}
 
 		public string Thead
 		{
-			set { o.th = value; }
+			set { dto.th = value; }
 		}
 
 		public object Pivot
 		{
-			set { o.p = value; }
+			set { dto.p = value; }
 		}
 	}
 }

@@ -18,16 +18,16 @@ namespace Omu.AwesomeMvc
 		internal override Jb MidRender()
 		{
 			IDictionary<string, string> attributes;
-			IDictionary<string, string> wadap;
+			IDictionary<string, string> wrapperAttributes;
 			// Passes false, so no extra attribute setup that AjaxCheckboxList requests.
-			InitAttributes("AjaxRadioList", "awe-ajaxradiolist-field", out attributes, out wadap, false);
+			InitAttributes("AjaxRadioList", "awe-ajaxradiolist-field", out attributes, out wrapperAttributes, false);
 			var jb = new Jb("radioList").AddBool("l", load).Adds("type", "radioList")
 			                            .Adds("i", attributes["id"]).Adds("nm", attributes["name"])
 				.Adds("url", Util.GetUrl(ai, url, action, controller, area, dataFunc)).Add("data", Util.ToData(parents)).Add("pars", Util.ToParams(parameters))
 				.F("df", dataFunc).F("parf", parameterFunc).F("md", mod)
 				.AddBool("e", isEnabled).Add("tag", tag.ToJson());
 			// Unlike the checkbox list, the input is not disabled here.
-			jb.Html = $"<div {Extensions.DictToHtmlAttr(wadap)} ><input {Extensions.DictToHtmlAttr(attributes)} {Extensions.UnobsValid(ai, unobsValid)} /><div class='awe-display'></div></div>";
+			jb.Html = $"<div {Extensions.DictToHtmlAttr(wrapperAttributes)} ><input {Extensions.DictToHtmlAttr(attributes)} {Extensions.UnobsValid(ai, unobsValid)} /><div class='awe-display'></div></div>";
 			return jb;
 		}
 		public AjaxRadioList<T> Load(bool o)

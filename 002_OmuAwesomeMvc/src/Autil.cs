@@ -43,12 +43,12 @@ namespace Omu.AwesomeMvc
         /// </summary>
         internal static string GetControlId<T>(AwesomeHtmlHelper<T> ahtml)
         {
-            var an = "__aweconid";
+            var key = "__aweconid";
             var req = ahtml.Html.ViewContext.HttpContext.Request;
 
             if (req.Method == "GET")
-                return req.Query[an];
-            return req.HasFormContentType ? (string)req.Form[an] : null;
+                return req.Query[key];
+            return req.HasFormContentType ? (string)req.Form[key] : null;
         }
 
         internal static string UnobsValid(AweInfo ai)

@@ -14,10 +14,10 @@ namespace Omu.AwesomeMvc
 
     public class AweItems
     {
-        private readonly AweItemsDto o = new AweItemsDto();
-        public AweItemsDto d => o;
+        private readonly AweItemsDto dto = new AweItemsDto();
+        public AweItemsDto d => dto;
 
-        public IEnumerable<KeyContent> Items { set { o.it = value; } }
-        public object Value { set { o.v = value; } }
+        public IEnumerable<KeyContent> Items { set { dto.it = value; } }
+        public object Value { set { dto.v = value; } }
     }
 }

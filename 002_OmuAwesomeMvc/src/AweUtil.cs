@@ -23,40 +23,40 @@ namespace Omu.AwesomeMvc
         /// characters. Other columns get "a_" plus a running counter.
         /// </summary>
         public static void SetColumnsIds(IEnumerable<Column> columns) {
-            int a = 0;
-            var n = columns.ToList();
+            int autoIndex = 0;
+            var columnList = columns.ToList();
             // Ids set beforehand are collected first, so a generated id that clashes with one of
             // them gets a numeric suffix instead.
-            var list = n.Where(o => o.Id != null).Select(o => o.Id).ToList();
+            var usedIds = columnList.Where(o => o.Id != null).Select(o => o.Id).ToList();
             var seqCounter = new Dictionary<string, int>();
-            foreach (var column in n) {
+            foreach (var column in columnList) {
                 if (column.Id == null) {
-                    string p = null;
+                    string id = null;
                     if (column.Bind != null) {
-                        p = "b_" + column.Bind;
+                        id = "b_" + column.Bind;
                     } else if (column.ClientFormat != null && column.ClientFormat.Length < 20) {
-                        p = "f_" + column.ClientFormat;
+                        id = "f_" + column.ClientFormat;
                     } else if (column.ClientFormatFunc != null && column.ClientFormatFunc.Length < 20) {
-                        p = "ff_" + column.ClientFormatFunc;
+                        id = "ff_" + column.ClientFormatFunc;
                     }
-                    if (p != null) {
-                        if (!list.Contains(p)) {
-                            list.Add(p);
+                    if (id != null) {
+                        if (!usedIds.Contains(id)) {
+                            usedIds.Add(id);
                         } else {
                             // For repeated bases the suffix counts from 0. For example, two
                             // columns bound to "Name" become "b_Name" and "b_Name0", and a third
                             // becomes "b_Name1".
-                            if (!seqCounter.ContainsKey(p)) {
-                                seqCounter.Add(p, 0);
+                            if (!seqCounter.ContainsKey(id)) {
+                                seqCounter.Add(id, 0);
                             }
-                            p += seqCounter[p]++;
+                            id += seqCounter[id]++;
                         }
                     } else {
                         // The counter only moves for columns with no usable base. For example, the
                         // first two such columns get "a_0" and "a_1".
-                        p = "a_" + a++;
+                        id = "a_" + autoIndex++;
                     }
-                    column.Id = p;
+                    column.Id = id;
                 }
             }
         }

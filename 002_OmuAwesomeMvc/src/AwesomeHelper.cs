@@ -170,9 +170,9 @@ namespace Omu.AwesomeMvc
         {           
             value = Util.InitAttributes(ai, value, svalue, prefix, cssClass, inputHtmlAttributes, inputDictHtmlAttributes, htmlAttributes, dictHtmlAttributes,
                 fieldClass, out inAttr, out uiAttr, isEnabled, valueRenderer, multi);
-            var an = Util.FullName(ai);
+            var fullName = Util.FullName(ai);
             inAttr.AddIfLacks("type", "hidden");
-            controller = controller.DefaultController(an, conventionControllerNamePostfix);            
+            controller = controller.DefaultController(fullName, conventionControllerNamePostfix);            
         }
 
         internal override string Render()

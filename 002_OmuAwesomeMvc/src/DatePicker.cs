@@ -158,7 +158,7 @@ namespace Omu.AwesomeMvc
         }
 
         internal override string Render() {
-            return Midrender().Render(syncScript);
+            return MidRender().Render(syncScript);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Omu.AwesomeMvc
             var dataVal = Autil.GetValue(ai, fullName, value);
             if (dataVal != null) {
                 if (dataVal is DateTime?) {
-                    value = (DateTime?)Autil.GetValue(ai, fullName, value);
+                    value = (DateTime?)dataVal;
                 } else {
                     DateTime temp;
                     if (DateTime.TryParse((string)dataVal, out temp)) value = temp;
@@ -211,7 +211,7 @@ namespace Omu.AwesomeMvc
         }
 
         public string[] GetParts() {
-            return Midrender().GetParts();
+            return MidRender().GetParts();
         }
 
         public DatePicker<TModel> SyncScript() {
@@ -219,7 +219,7 @@ namespace Omu.AwesomeMvc
             return this;
         }
 
-        private Jb Midrender() {
+        private Jb MidRender() {
             // The format defaults to the current short date pattern. It has to be set before
             // InitAttributes formats the value.
             if (dateFormat == null) {

@@ -50,10 +50,10 @@ namespace Omu.AwesomeMvc
 
             foreach (var fieldInfo in fields)
             {
-                var myFieldInfo = mytype.GetProperty(fieldInfo.Name);
-                if (myFieldInfo == null) continue;
+                var myProperty = mytype.GetProperty(fieldInfo.Name);
+                if (myProperty == null) continue;
                 var v = fieldInfo.GetValue(null);
-                if (v != null) myFieldInfo.SetValue(o, v, null);
+                if (v != null) myProperty.SetValue(o, v, null);
             }
 
             return o;
@@ -78,10 +78,10 @@ namespace Omu.AwesomeMvc
                 if (prefixProp != null) prefixProp.SetValue(o, prefix.ToString(), null);
             }
 
-            var cd = htmlHelper.ViewData.ModelMetadata;
-            if (cd == null) return;
+            var metadata = htmlHelper.ViewData.ModelMetadata;
+            if (metadata == null) return;
             if (myType == null) myType = o.GetType();
-            foreach (var d in cd.AdditionalValues)
+            foreach (var d in metadata.AdditionalValues)
             {
                 // Keys are lowercased, so properties are found only when their names are all
                 // lowercase, unless the name is one of the aliases mapped here.
@@ -91,14 +91,14 @@ namespace Omu.AwesomeMvc
                 // original key is kept to choose how the value is applied.
                 if (k == "sparents" || k == "_aweparents") k = "parents";
                 if (k == "sparameters" || k == "_aweparams") k = "parameters";
-                var mfi = myType.GetProperty(k);
-                if (mfi == null) continue;
+                var target = myType.GetProperty(k);
+                if (target == null) continue;
                 
                 // This key holds a serialized dictionary string and replaces the current
                 // parameters outright.
                 if (key== "sparameters")
                 {
-                    mfi.SetValue(o, Autil.DeserializeDict(d.Value.ToString()), null);
+                    target.SetValue(o, Autil.DeserializeDict(d.Value.ToString()), null);
                     continue;
                 }
                
@@ -108,7 +108,7 @@ namespace Omu.AwesomeMvc
                 if (key == "_aweparams")
                 {
                     var val = (IDictionary<string, object>)d.Value;
-                    var cur = (IDictionary<string, object>) mfi.GetValue(o, null);
+                    var cur = (IDictionary<string, object>) target.GetValue(o, null);
                     foreach (var v in val)
                     {
                         if (!cur.ContainsKey(v.Key)) cur.Add(v);
@@ -124,7 +124,7 @@ namespace Omu.AwesomeMvc
                 {
                     var val = Autil.DeserializeDict(d.Value.ToString())
                         .Select(x => new Tuple<string, string, bool>(x.Key, (string) x.Value, true)).ToList();
-                    mfi.SetValue(o, val, null);
+                    target.SetValue(o, val, null);
                     continue;
                 }
                   
@@ -136,7 +136,7 @@ namespace Omu.AwesomeMvc
                     foreach (var x in val)
                         Util.AddParentByStr(
                             htmlHelper, 
-                            ( IList<Tuple<string, string, bool>>) mfi.GetValue(o, null),
+                            ( IList<Tuple<string, string, bool>>) target.GetValue(o, null),
                             x.Item2,
                             x.Item1,
                             x.Item3,
@@ -145,7 +145,7 @@ namespace Omu.AwesomeMvc
                 }
                 // Any other matching key is assigned as is, so the value's type must fit the
                 // property.
-                mfi.SetValue(o, d.Value, null);
+                target.SetValue(o, d.Value, null);
             }
         }
 
@@ -165,28 +165,28 @@ namespace Omu.AwesomeMvc
                 var fieldInfo = myType.GetField("prefix", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.IgnoreCase);
                 if (fieldInfo != null) fieldInfo.SetValue(o, prefix.ToString());
             }
-            var cd = htmlHelper.ViewData.ModelMetadata;
-            if (cd == null) return;
+            var metadata = htmlHelper.ViewData.ModelMetadata;
+            if (metadata == null) return;
             if (myType == null) myType = o.GetType();
-            foreach (var d in cd.AdditionalValues)
+            foreach (var d in metadata.AdditionalValues)
             {
                 var key = d.Key.ToString().ToLower();
                 var k = key;
                 if (k == "sparents" || k == "_aweparents") k = "parents";
                 if (k == "sparameters" || k == "_aweparams") k = "parameters";
-                var mfi = myType.GetField(k, BindingFlags.IgnoreCase | BindingFlags.NonPublic | BindingFlags.Instance);
-                if (mfi == null) continue;
+                var target = myType.GetField(k, BindingFlags.IgnoreCase | BindingFlags.NonPublic | BindingFlags.Instance);
+                if (target == null) continue;
                 
                 if (key== "sparameters")
                 {
-                    mfi.SetValue(o, Autil.DeserializeDict(d.Value.ToString()));
+                    target.SetValue(o, Autil.DeserializeDict(d.Value.ToString()));
                     continue;
                 }
                
                 if (key == "_aweparams")
                 {
                     var val = (IDictionary<string, object>)d.Value;
-                    var cur = (IDictionary<string, object>) mfi.GetValue(o);
+                    var cur = (IDictionary<string, object>) target.GetValue(o);
                     foreach (var v in val)
                     {
                         if (!cur.ContainsKey(v.Key)) cur.Add(v);
@@ -200,7 +200,7 @@ namespace Omu.AwesomeMvc
                 {
                     var val = Autil.DeserializeDict(d.Value.ToString())
                         .Select(x => new Tuple<string, string, bool>(x.Key, (string) x.Value, true)).ToList();
-                    mfi.SetValue(o, val);
+                    target.SetValue(o, val);
                     continue;
                 }
                   
@@ -210,14 +210,14 @@ namespace Omu.AwesomeMvc
                     foreach (var x in val)
                         Util.AddParentByStr(
                             htmlHelper, 
-                            ( IList<Tuple<string, string, bool>>) mfi.GetValue(o),
+                            ( IList<Tuple<string, string, bool>>) target.GetValue(o),
                             x.Item2,
                             x.Item1,
                             x.Item3,
                             x.Item4);
                     continue;
                 }
-                mfi.SetValue(o, d.Value);
+                target.SetValue(o, d.Value);
             }
         }
 

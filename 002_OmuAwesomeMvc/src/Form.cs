@@ -111,13 +111,13 @@ namespace Omu.AwesomeMvc
         {
             // The confirmation popup settings go into a nested JSON object under "p", while the
             // button texts and message stay at the top level.
-            var co1 = new Jb("")
+            var popup = new Jb("")
                 .Adds("t", co.Title)
                 .AddInt("w", co.Width)
                 .AddInt("h", co.Height)
                 .AddBool("m", co.Modal);
             return new Jb("form")
-                .Add("p", co1.GetJsonObj())
+                .Add("p", popup.GetJsonObj())
                 .Adds("i", formClass + "awef")
                 .F("sf", success)
                 .F("bf", beforeSubmit)

@@ -717,9 +717,9 @@ namespace Omu.AwesomeMvc
             var groupbar = (showGroupBar.Value ? "<div class='awe-groupbar'></div>" : "");
             var footer = showFooter ? "<div class='awe-footer'><div class='awe-relbox'><button type='button' class='awe-btn awe-reload'><span class='awe-reload-ico'></span></button><span class='awe-gblc'></span></div><div class='awe-pager'></div></div>" : "";
             var header = showHeader ? "<div class='awe-header'><div class='awe-hcon'><div class='awe-colw'><table><colgroup></colgroup><tbody class='awe-hrow'></tbody></table></div></div></div>" : "";
-            var groupable1 = "<div class='awe-gfc'><div class='awe-tablc'><div class='awe-tablw'><table class='awe-table'><colgroup></colgroup><tbody class='awe-tbody'></tbody></table></div></div></div>";
+            var groupedColumn = "<div class='awe-gfc'><div class='awe-tablc'><div class='awe-tablw'><table class='awe-table'><colgroup></colgroup><tbody class='awe-tbody'></tbody></table></div></div></div>";
             var table = "<div class='awe-content awe-tablc'><div class='awe-tablw'><table class='awe-table'><colgroup></colgroup><tbody class='awe-tbody'></tbody></table></div></div>";
-            var mcontent = "<div class='awe-mcontent'>" + groupable1 + table + "</div>";
+            var mcontent = "<div class='awe-mcontent'>" + groupedColumn + table + "</div>";
             var resizeHandle = "<div class='awe-reh' style='display:none;'><span class='awe-spindown-ico'></span><span class='awe-spinup-ico'></span></div>";
 
             // The settings script comes right after the grid div, so the element exists when it

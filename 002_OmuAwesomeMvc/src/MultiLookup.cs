@@ -216,7 +216,7 @@ namespace Omu.AwesomeMvc
             InitAttributes("MultiLookup", "awe-multilookup-field", out dict, out attrDict, true);
             var lookupUrl = getItemsUrl ?? Autil.Action(ai, "GetItems", controller, area);
             var searchurl = searchUrl ?? Autil.Action(ai, Settings.Lookup.SearchAction, controller, area);
-            var seledcturl = selectedUrl ?? Autil.Action(ai, Settings.MultiLookup.SelectedAction, controller, area);
+            var selectedurl = selectedUrl ?? Autil.Action(ai, Settings.MultiLookup.SelectedAction, controller, area);
             var searchFormurl = customSearch ? (searchFormUrl ?? Autil.Action(ai, "SearchForm", controller, area)) : null;
 
             dict.AddClass("awe-multilookup");
@@ -259,7 +259,7 @@ namespace Omu.AwesomeMvc
                     .AddBool("sc", searchOnChange)
                     .AddBool("tl", tableLayout)
                     .AddBool("hi", highlightChange)
-                    .Adds("selectedUrl", seledcturl)
+                    .Adds("selectedUrl", selectedurl)
                     .AddBool("dg", dragAndDrop)
                     .F("parf", parameterFunc)
                     .F("md", mod)
