@@ -6,10 +6,6 @@ namespace Omu.AwesomeWebForms
     using System.Collections.Generic;
     using System.Web.Mvc;
 
-    using C = System.Globalization.CultureInfo;
-
-    using I = System.Collections.Generic.IDictionary<string, object>;
-
     /// <summary>
     /// Resolves ids, urls, values and validation attributes for either an MVC HtmlHelper or a Web
     /// Forms control.
@@ -24,8 +20,7 @@ namespace Omu.AwesomeWebForms
         {
             if (ai.Control != null && !string.IsNullOrWhiteSpace(val))
             {
-                var arr = val.Split(',');
-                return arr;
+                return val.Split(',');
             }
 
             return null;

@@ -27,39 +27,39 @@ namespace Omu.AwesomeWebForms
         [EditorBrowsable(EditorBrowsableState.Never)]
         public AjaxListResultDto d
         {
-            get { return o; }
+            get { return dto; }
         }
 
         public IEnumerable<KeyContent> Items
         {
-            set { o.it = value; }
+            set { dto.it = value; }
         }
 
         public bool More
         {
-            set { o.m = value; }
+            set { dto.m = value; }
         }
 
         public string Content
         {
             set
             {
-                o.c = value;
+                dto.c = value;
             }
         }
         public string Thead
         {
             set
             {
-                o.th = value;
+                dto.th = value;
             }
         }
 
         public object Pivot
         {
-            set { o.p = value; }
+            set { dto.p = value; }
         }
 
-        private readonly AjaxListResultDto o = new AjaxListResultDto();
+        private readonly AjaxListResultDto dto = new AjaxListResultDto();
     }
 }

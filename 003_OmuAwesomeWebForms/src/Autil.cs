@@ -63,8 +63,7 @@ namespace Omu.AwesomeWebForms
             var valueProvider = ahtml.Html.ViewContext.Controller.ValueProvider;
             // Throws if the route data lacks controller or action, since GetValue then returns
             // null.
-            var result = valueProvider.GetValue("controller").RawValue.ToString() + valueProvider.GetValue("action").RawValue.ToString();
-            return result;
+            return valueProvider.GetValue("controller").RawValue.ToString() + valueProvider.GetValue("action").RawValue.ToString();
         }
 
         internal static string GetAbout()

@@ -55,10 +55,10 @@ namespace Omu.AwesomeWebForms {
         /// </summary>
         internal static Column[] ToColumns(this string gcStr) {
             if (string.IsNullOrWhiteSpace(gcStr)) return null;
-            var merged = Autil.Deserialize<Gc[]>(gcStr);
+            var shortColumns = Autil.Deserialize<Gc[]>(gcStr);
 
-            var ret = new List<Column>();
-            foreach (var col in merged) {
+            var list = new List<Column>();
+            foreach (var col in shortColumns) {
                 var column = new Column {
                     Id = col.I,
                     Bind = col.P,
@@ -85,9 +85,9 @@ namespace Omu.AwesomeWebForms {
                     Tag = col.Tag
                 };
 
-                ret.Add(column);
+                list.Add(column);
             }
-            return ret.ToArray();
+            return list.ToArray();
         }
 
         /// <summary>

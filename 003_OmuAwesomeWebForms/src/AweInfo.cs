@@ -49,18 +49,18 @@ namespace Omu.AwesomeWebForms
     /// </summary>
     public class AweItems
     {
-        readonly AweItemsDto o = new AweItemsDto();
+        readonly AweItemsDto dto = new AweItemsDto();
 
         public AweItemsDto d
         {
             get
             {
-                return this.o;
+                return dto;
             }
         }
 
-        public IEnumerable<KeyContent> Items { set { this.o.it = value; } }
+        public IEnumerable<KeyContent> Items { set { dto.it = value; } }
 
-        public object Value { set { this.o.v = value; } }
+        public object Value { set { dto.v = value; } }
     }
 }

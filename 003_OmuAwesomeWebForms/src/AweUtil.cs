@@ -67,57 +67,57 @@ namespace Omu.AwesomeWebForms
         /// </summary>
         public static void SetColumnsIds(IEnumerable<Column> columns)
         {
-            var acc = 0;
+            var autoIndex = 0;
 
-            var colsA = columns.ToList();
-            var ids = colsA.Where(o => o.Id != null).Select(o => o.Id).ToList();
-            var kk = new Dictionary<string, int>();
-            foreach (var col in colsA)
+            var columnList = columns.ToList();
+            var ids = columnList.Where(o => o.Id != null).Select(o => o.Id).ToList();
+            var seqCounter = new Dictionary<string, int>();
+            foreach (var col in columnList)
             {
                 if (col.Id != null)
                 {
                     continue;
                 }
 
-                string curr = null;
+                string id = null;
 
                 if (col.Bind != null)
                 {
-                    curr = "b_" + col.Bind;
+                    id = "b_" + col.Bind;
                 }
                 else if (col.ClientFormat != null && col.ClientFormat.Length < 20)
                 {
-                    curr = "f_" + col.ClientFormat;
+                    id = "f_" + col.ClientFormat;
                 }
                 else if (col.ClientFormatFunc != null && col.ClientFormatFunc.Length < 20)
                 {
-                    curr = "ff_" + col.ClientFormatFunc;
+                    id = "ff_" + col.ClientFormatFunc;
                 }
 
-                if (curr != null)
+                if (id != null)
                 {
-                    if (!ids.Contains(curr))
+                    if (!ids.Contains(id))
                     {
-                        ids.Add(curr);
+                        ids.Add(id);
                     }
                     else
                     {
-                        if (!kk.ContainsKey(curr))
+                        if (!seqCounter.ContainsKey(id))
                         {
-                            kk.Add(curr, 0);
+                            seqCounter.Add(id, 0);
                         }
 
                         // Suffixed ids are not added to ids, so they are not checked against
                         // existing ids.
-                        curr += kk[curr]++;
+                        id += seqCounter[id]++;
                     }
                 }
                 else
                 {
-                    curr = "a_" + acc++;
+                    id = "a_" + autoIndex++;
                 }
 
-                col.Id = curr;
+                col.Id = id;
             }
         }
 

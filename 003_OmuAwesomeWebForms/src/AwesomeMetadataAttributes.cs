@@ -170,7 +170,7 @@ namespace Omu.AwesomeWebForms
 
         public void OnMetadataCreated(ModelMetadata metadata)
         {
-            Action<System.Collections.Generic.IDictionary<string, object>> add = p =>
+            Action<IDictionary<string, object>> add = p =>
                 {
                     if (p.ContainsKey(this.Name))
                     {
@@ -190,15 +190,13 @@ namespace Omu.AwesomeWebForms
 
             if (!metadata.AdditionalValues.ContainsKey("_aweparams"))
             {
-                System.Collections.Generic.IDictionary<string, object> parameters;
-                parameters = new System.Collections.Generic.Dictionary<string, object>();
+                IDictionary<string, object> parameters = new Dictionary<string, object>();
                 add(parameters);
                 metadata.AdditionalValues.Add("_aweparams", parameters);
             }
             else
             {
-                System.Collections.Generic.IDictionary<string, object> parameters;
-                parameters = (System.Collections.Generic.IDictionary<string, object>)metadata.AdditionalValues["_aweparams"];
+                var parameters = (IDictionary<string, object>)metadata.AdditionalValues["_aweparams"];
                 add(parameters);
             }
         }

@@ -16,7 +16,7 @@ namespace Omu.AwesomeWebForms
         /// Strips indentation runs and whitespace between tags from rendered markup. This could
         /// alter whitespace inside pre or textarea content.
         /// </summary>
-        static readonly Regex MRegex = new Regex("(?<=[^])\\t{2,}|(?<=[>])\\s{2,}(?=[<])|(?<=[>])\\s{2,11}(?=[<])|(?=[\\n])\\s{2,}");
+        static readonly Regex WhiteSpaceRegex = new Regex("(?<=[^])\\t{2,}|(?<=[>])\\s{2,}(?=[<])|(?<=[>])\\s{2,11}(?=[<])|(?=[\\n])\\s{2,}");
 
         public static string RenderView(this Controller controller, string viewName, object model = null,
                                         string master = null, bool partial = false, bool removeWhiteSpace = true)
@@ -45,7 +45,7 @@ namespace Omu.AwesomeWebForms
                 var viewContext = new ViewContext(controller.ControllerContext, viewResult.View, viewData,
                                                   controller.TempData, sw);
                 viewResult.View.Render(viewContext, sw);
-                return removeWhiteSpace ? MRegex.Replace(sw.GetStringBuilder().ToString(), string.Empty) : sw.GetStringBuilder().ToString();
+                return removeWhiteSpace ? WhiteSpaceRegex.Replace(sw.GetStringBuilder().ToString(), string.Empty) : sw.GetStringBuilder().ToString();
             }
         }
 

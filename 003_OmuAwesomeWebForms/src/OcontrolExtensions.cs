@@ -43,9 +43,9 @@ namespace Omu.AwesomeWebForms
         public static Autocomplete<object> Autocomplete(this Ocon control)
         {
             var aweInfo = new AweInfo { Control = control };
-            var ac = new Autocomplete<object>(aweInfo);
-            control.Renderer = ac.ToString;
-            return ac;
+            var autocomplete = new Autocomplete<object>(aweInfo);
+            control.Renderer = autocomplete.ToString;
+            return autocomplete;
         }
 
         public static Lookup<object> Lookup(this Ocon control)
@@ -59,9 +59,9 @@ namespace Omu.AwesomeWebForms
         public static MultiLookup<object> MultiLookup(this Ocon control)
         {
             var aweInfo = new AweInfo { Control = control };
-            var mlookup = new MultiLookup<object>(aweInfo);
-            control.Renderer = mlookup.ToString;
-            return mlookup;
+            var multiLookup = new MultiLookup<object>(aweInfo);
+            control.Renderer = multiLookup.ToString;
+            return multiLookup;
         }
 
         public static AjaxList<object> AjaxList(this Ocon control)
@@ -139,9 +139,9 @@ namespace Omu.AwesomeWebForms
         public static Tabs<object> Tabs(this Ocon control)
         {
             var aweInfo = new AweInfo { Control = control };
-            var typed = new Tabs<object>(aweInfo);
-            control.Renderer = typed.ToString;
-            return typed;
+            var tabs = new Tabs<object>(aweInfo);
+            control.Renderer = tabs.ToString;
+            return tabs;
         }
 
         /// <summary>

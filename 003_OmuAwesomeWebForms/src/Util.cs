@@ -54,15 +54,15 @@ namespace Omu.AwesomeWebForms
         /// </summary>
         internal static string ToJson(IDictionary<string, object> dict)
         {
-            var sb = "{";
+            var json = "{";
             var comma = string.Empty;
             foreach (var kv in dict.Where(o => o.Value != null))
             {
-                sb += comma + "\"" + kv.Key + "\": " + Autil.Serialize(kv.Value);
+                json += comma + "\"" + kv.Key + "\": " + Autil.Serialize(kv.Value);
                 comma = ",";
             }
-            sb += "}";
-            return sb;
+            json += "}";
+            return json;
         }
         internal static string GetDisbStr(bool enabled)
         {
