@@ -48,12 +48,12 @@ namespace Omu.AwesomeWebForms
         /// </summary>
         internal Jb MidRender()
         {
-            var s = new Jb("activePanel");
+            var jb = new Jb("activePanel");
             // A Web Forms control supplies its own ClientID; otherwise the id is built from Name
             // and Prefix.
             var id = AinfUtil.GetId(this.ai, this.Opt.Name, this.Opt.Prefix);
 
-            Util.AddCommon(new ComPrms(s)
+            Util.AddCommon(new ComPrms(jb)
             {
                 id = id,
                 type = "activePanel",
@@ -68,9 +68,9 @@ namespace Omu.AwesomeWebForms
 
             // The div id must match the id passed to the client setup above, or the script cannot
             // find the container.
-            s.Html = "<div id='" + id + "'></div>";
+            jb.Html = "<div id='" + id + "'></div>";
 
-            return s;
+            return jb;
         }
 
         internal override string Render()

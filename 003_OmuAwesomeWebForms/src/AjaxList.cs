@@ -159,12 +159,11 @@ namespace Omu.AwesomeWebForms
                 url = Autil.Action(ai, action ?? "Search", ai.Prop + "AjaxList", null);
             }
 
-            var u = url;
-            var b = new Jb("ajaxList").Adds("searchUrl", u).Adds("mt", moreText).AddBool("tl", tableLayout, false).AddBool("lpc", loadOnParentChange, false);
+            var jb = new Jb("ajaxList").Adds("searchUrl", url).Adds("mt", moreText).AddBool("tl", tableLayout, false).AddBool("lpc", loadOnParentChange, false);
             // The id is read back from the attribute dictionary, so the script targets whichever
             // id actually ended up in the markup.
-            Util.AddCommon(new ComPrms(b) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, id = attr["id"], type = "ajaxList" });
-            return html + b.ToString();
+            Util.AddCommon(new ComPrms(jb) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, id = attr["id"], type = "ajaxList" });
+            return html + jb.ToString();
         }
     }
 }

@@ -21,15 +21,15 @@ namespace Omu.AwesomeWebForms
 
         internal override Jb MidRender()
         {
-            IDictionary<string, string> ia, fa;
-            InitAttributes("AjaxRadioList", "awe-ajaxradiolist-field", out ia, out fa);
-            var p = new Jb("radioList").AddBool("nenc", !encode, false).Adds("nm", ia["name"]).F("md", mod).Add("tag", tag.ToJson());
+            IDictionary<string, string> inAttr, uiAttr;
+            InitAttributes("AjaxRadioList", "awe-ajaxradiolist-field", out inAttr, out uiAttr);
+            var jb = new Jb("radioList").AddBool("nenc", !encode, false).Adds("nm", inAttr["name"]).F("md", mod).Add("tag", tag.ToJson());
 
             // The url is resolved from url, action, controller, area and dataFunc together, so all
             // of them must be set before rendering.
-            Util.AddCommon(new ComPrms(p) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, dataFunc = dataFunc, enabled = enabled, url = Util.GetUrl(ai, url, action, controller, area, dataFunc), id = ia["id"], load = load, type = "radioList" });
-            p.Html = string.Format("<div {1} ><input {0} {2} /><div class='awe-display'></div></div>", ia.DictToHtmlAttr(), fa.DictToHtmlAttr(), ai.UnobsValid(unobsValid));
-            return p;
+            Util.AddCommon(new ComPrms(jb) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, dataFunc = dataFunc, enabled = enabled, url = Util.GetUrl(ai, url, action, controller, area, dataFunc), id = inAttr["id"], load = load, type = "radioList" });
+            jb.Html = string.Format("<div {1} ><input {0} {2} /><div class='awe-display'></div></div>", inAttr.DictToHtmlAttr(), uiAttr.DictToHtmlAttr(), ai.UnobsValid(unobsValid));
+            return jb;
         }
 
         public AjaxRadioList<T> Load(bool o)

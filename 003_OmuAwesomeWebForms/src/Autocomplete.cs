@@ -32,66 +32,64 @@ namespace Omu.AwesomeWebForms
 
         private Jb MidRender()
         {
-            IDictionary<string, string> ia, fa;
+            IDictionary<string, string> inAttr, uiAttr;
             // Attributes are built fresh on every call, so GetParts and Render each produce a
             // complete, independent result.
-            Util.InitAttributes(ai, value, null, prefix, null, htmlAttributes, dictHtmlAttributes, null, null, null, out ia, out fa, true, null);
+            Util.InitAttributes(ai, value, null, prefix, null, htmlAttributes, dictHtmlAttributes, null, null, null, out inAttr, out uiAttr, true, null);
             // The controller falls back to a name derived from the field name with the
             // "Autocomplete" suffix.
-            controller = controller.DefaultController(ia["name"], "Autocomplete");
+            controller = controller.DefaultController(inAttr["name"], "Autocomplete");
 
-            ia.AddClass("awe-autocomplete");
-            ia.AddClass(cssClass);
-            ia.AddIfLacks("type", "text");
+            inAttr.AddClass("awe-autocomplete");
+            inAttr.AddClass(cssClass);
+            inAttr.AddIfLacks("type", "text");
             // Turns off the browser's own autocomplete so it does not cover the suggestion list.
-            ia.AddIfLacks("autocomplete", "off");
-            ia.Phill("placeholder", placeholder);
-            ia.Phill("maxlength", maxLength);
-            ia.AddClass("awe-txt");
+            inAttr.AddIfLacks("autocomplete", "off");
+            inAttr.Phill("placeholder", placeholder);
+            inAttr.Phill("maxlength", maxLength);
+            inAttr.AddClass("awe-txt");
 
             if (!enabled)
             {
-                ia.Add("disabled", "disabled");
+                inAttr.Add("disabled", "disabled");
             }
 
             // Stays empty unless the hidden key input is requested, so nothing extra is rendered
             // by default.
-            var hid = string.Empty;
+            var hidden = string.Empty;
             if (generatePropId)
             {
                 // An explicitly set property id wins; otherwise one is derived from the field name
                 // using the configured format.
-                propId = propId ?? ia["name"].MakePropId(Settings.Autocomplete.IdFormat);
+                propId = propId ?? inAttr["name"].MakePropId(Settings.Autocomplete.IdFormat);
                 // Falls back to the view data value for that property when no value was given.
                 propIdValue = propIdValue ?? ai.Html.ViewData.Eval(propId);
                 // All three values are attribute-encoded because they come from names and model
                 // data placed inside quoted attributes.
-                hid = string.Format("<input type='hidden' id='{0}' name='{1}' value='{2}' />",
+                hidden = string.Format("<input type='hidden' id='{0}' name='{1}' value='{2}' />",
                     System.Web.HttpUtility.HtmlAttributeEncode(Util.MakeId(propId, prefix)),
                     System.Web.HttpUtility.HtmlAttributeEncode(propId),
                     System.Web.HttpUtility.HtmlAttributeEncode(Convert.ToString(propIdValue)));
             }
 
             // The key id carries the prefix, as the hidden input id above does.
-            var b = new Jb("autocomplete").AddBool("nenc", !encode, false).F("itemFunc", itemFunc).Adds("k", Util.MakeId(propId, prefix)).Add("c", Util.ToBool(cache)).Adds("ck", cacheKey).Add("ml", minLength).Add("dl", delay).Add("af", Util.ToBool(autofocus)).Add("num", Util.ToBool(numeric));
-            Util.AddCommon(new ComPrms(b) { parents = parents, parameters = parameters, dataFunc = dataFunc, enabled = enabled, url = Util.GetUrl(ai, url, action, controller, area, dataFunc), id = ia["id"] });
+            var jb = new Jb("autocomplete").AddBool("nenc", !encode, false).F("itemFunc", itemFunc).Adds("k", Util.MakeId(propId, prefix)).Add("c", Util.ToBool(cache)).Adds("ck", cacheKey).Add("ml", minLength).Add("dl", delay).Add("af", Util.ToBool(autofocus)).Add("num", Util.ToBool(numeric));
+            Util.AddCommon(new ComPrms(jb) { parents = parents, parameters = parameters, dataFunc = dataFunc, enabled = enabled, url = Util.GetUrl(ai, url, action, controller, area, dataFunc), id = inAttr["id"] });
 
-            b.Html = string.Format("<input {1} {0} />{2}", ia.DictToHtmlAttr(), ai.UnobsValid(true), hid);
-            return b;
+            jb.Html = string.Format("<input {1} {0} />{2}", inAttr.DictToHtmlAttr(), ai.UnobsValid(true), hidden);
+            return jb;
         }
 
         public string[] GetParts()
         {
-            var g = MidRender();
-            return g.GetParts();
+            return MidRender().GetParts();
         }
 
         private bool syncScript;
 
         internal override string Render()
         {
-            var g = MidRender();
-            return g.Render(syncScript);
+            return MidRender().Render(syncScript);
         }
 
         public Autocomplete<TModel> Encode(bool o)

@@ -41,7 +41,7 @@ namespace Omu.AwesomeWebForms
         CheckBox Ochk(CheckBox chk)
         {
             // A disabled box gets no tabindex, so it cannot be reached by keyboard.
-            Func<CheckboxCfg, string> Render = cfg =>
+            Func<CheckboxCfg, string> render = cfg =>
             {
                 var attrs = "tabindex=\"0\"";
                 var chkClass = GetChkedClass(cfg.Value);
@@ -51,12 +51,11 @@ namespace Omu.AwesomeWebForms
                 }
             
                 var inp = "<input "+AweHelperUtil.DictToHtmlAttr(cfg.EditorAttrs)+Util.HiddenAttrOrClassHid()+" />";
-                var node = "<div class=\"o-chk "+chkClass+"\"><div class=\"o-chkc\"><div "+attrs+" class=\"o-chkico\"></div></div></div>"+inp;
-                return node;
+                return "<div class=\"o-chk "+chkClass+"\"><div class=\"o-chkc\"><div "+attrs+" class=\"o-chkico\"></div></div></div>"+inp;
             };
             // Adds the o-chk-field class to the outer field through the fieldAttributes object.
             chk.HtmlAttributes(new { @class = "o-chk-field" }, null);
-            chk.RenderDisp(Render);
+            chk.RenderDisp(render);
             // Sets the client mod, so this default display is only applied when neither Mod nor
             // RenderDisp was set.
             Mod("awem.ochk");
@@ -176,8 +175,8 @@ namespace Omu.AwesomeWebForms
             // Must run before reading the input id below, because it fills InputHtmlAttrs.
             Util.InitAttributes2(ai, cfg, "awe-chk-field", true, null);
 
-            var inputattrs = cfg.InputHtmlAttrs;
-            var id = inputattrs["id"];
+            var inputAttrs = cfg.InputHtmlAttrs;
+            var id = inputAttrs["id"];
 
             var editorAttrs = cfg.EditorAttrs;
             editorAttrs.AddIfLacks("type", "checkbox");
@@ -194,14 +193,14 @@ namespace Omu.AwesomeWebForms
 
             }
 
-            inputattrs.AddIfLacks("type", "hidden");
-            inputattrs.AddClass("awe-chk");
-            inputattrs.AutocompleteOff();
+            inputAttrs.AddIfLacks("type", "hidden");
+            inputAttrs.AddClass("awe-chk");
+            inputAttrs.AutocompleteOff();
             // Unless EmptyFalseVal is set, the hidden input posts "false" when no value is given,
             // so an unchecked box still sends a value.
-            if (!cfg.EmptyFalseVal && !inputattrs.ContainsKey("value"))
+            if (!cfg.EmptyFalseVal && !inputAttrs.ContainsKey("value"))
             {
-                inputattrs.AddIfLacks("value", "false");
+                inputAttrs.AddIfLacks("value", "false");
             }
 
             var jb =
@@ -217,12 +216,12 @@ namespace Omu.AwesomeWebForms
 
             // A custom renderer replaces the plain checkbox input entirely, and then editorAttrs
             // are used only if the renderer reads them.
-            var chkexpr = cfg.RenderDisp != null ?
+            var checkbox = cfg.RenderDisp != null ?
                 cfg.RenderDisp(cfg) :
                 "<input {0}/>".Fmt(editorAttrs.DictToHtmlAttr());
 
-            jb.Html = "<div {0}><input {1} {2}/><div class=\"awe-display\">{3}</div></div>".Fmt(cfg.HtmlAttrs.DictToHtmlAttr(), inputattrs.DictToHtmlAttr(), Extensions.UnobsValid(ai, true),
-                chkexpr);
+            jb.Html = "<div {0}><input {1} {2}/><div class=\"awe-display\">{3}</div></div>".Fmt(cfg.HtmlAttrs.DictToHtmlAttr(), inputAttrs.DictToHtmlAttr(), Extensions.UnobsValid(ai, true),
+                checkbox);
 
             return jb;
         }

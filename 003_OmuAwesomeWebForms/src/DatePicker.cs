@@ -230,7 +230,7 @@ namespace Omu.AwesomeWebForms
 
         internal override string Render()
         {
-            return Midrender().Render(syncScript);
+            return MidRender().Render(syncScript);
         }
 
         internal void InitAttributes(string fieldClass, out IDictionary<string, string> inAttr, out IDictionary<string, string> uiAttr)
@@ -243,19 +243,19 @@ namespace Omu.AwesomeWebForms
             Extensions.AddIfLacks(inAttr, "id", AinfUtil.GetId(ai, name, prefix));
 
             // A model or view value, when present, replaces the value set through Value().
-            var vv = Autil.GetValue(ai, name, value);
-            if (vv != null)
+            var dataVal = Autil.GetValue(ai, name, value);
+            if (dataVal != null)
             {
-                if (vv is DateTime?)
+                if (dataVal is DateTime?)
                 {
-                    value = (DateTime?)Autil.GetValue(ai, name, value);
+                    value = (DateTime?)dataVal;
                 }
                 else
                 {
-                    DateTime v2;
+                    DateTime parsed;
                     // A string that does not parse, such as a posted typo, is shown as given.
-                    if (DateTime.TryParse((string)vv, out v2)) value = v2;
-                    else svalue = svalue ?? (string)vv;
+                    if (DateTime.TryParse((string)dataVal, out parsed)) value = parsed;
+                    else svalue = svalue ?? (string)dataVal;
                 }
             }
 
@@ -267,7 +267,7 @@ namespace Omu.AwesomeWebForms
             }
             else if (value.HasValue)
             {
-                // Formatting relies on dtformat, so Midrender must resolve the format before
+                // Formatting relies on dtformat, so MidRender must resolve the format before
                 // calling this.
                 Extensions.AddIfLacks(inAttr, "value", value.Value.ToString(dtformat));
             }
@@ -292,8 +292,7 @@ namespace Omu.AwesomeWebForms
 
         public string[] GetParts()
         {
-            var g = Midrender();
-            return g.GetParts();
+            return MidRender().GetParts();
         }
 
         public DatePicker<TModel> SyncScript()
@@ -302,21 +301,21 @@ namespace Omu.AwesomeWebForms
             return this;
         }
 
-        private Jb Midrender()
+        private Jb MidRender()
         {
-            var dt = false;
+            var useTime = false;
             if (Opt != null)
             {
                 // A format from the options object overrides any format already set, including one
                 // from settings.
                 dtformat = Opt.Format;
                 // Only the date-time options type switches on the time part.
-                dt = Opt is DateTimePickerOpt;
+                useTime = Opt is DateTimePickerOpt;
             }
 
             if (dtformat == null)
             {
-                if (dt)
+                if (useTime)
                 {
                     dtformat = Autil.CurrentDateTimeFormat(showSeconds);
                 }
@@ -332,60 +331,60 @@ namespace Omu.AwesomeWebForms
                 throw new AwesomeException("date format [" + dtformat + "] is not supported (contains MMM), you can change the date format by setting CurrentCulture or by setting Format proeprty");
             }
 
-            IDictionary<string, string> ia, fa;
-            InitAttributes("awe-datepicker-field", out ia, out fa);
+            IDictionary<string, string> inAttr, uiAttr;
+            InitAttributes("awe-datepicker-field", out inAttr, out uiAttr);
             // Added only if absent, so a caller-supplied size is kept.
-            Extensions.AddIfLacks(ia, "size", "1");
-            var disa = enabled ? string.Empty : "disabled=\"disabled\"";
-            var clrButton = clearButton ? "<button type=\"button\" class=\"awe-btn awe-clrbtn\" " + disa + " >" + Settings.DatePicker.ClearButtonText + "</button>" : string.Empty;
+            Extensions.AddIfLacks(inAttr, "size", "1");
+            var disabled = enabled ? string.Empty : "disabled=\"disabled\"";
+            var clearBtn = clearButton ? "<button type=\"button\" class=\"awe-btn awe-clrbtn\" " + disabled + " >" + Settings.DatePicker.ClearButtonText + "</button>" : string.Empty;
 
-            Extensions.AddComposEdFieldClass(fa);
+            Extensions.AddComposEdFieldClass(uiAttr);
 
-            Extensions.AddClass(ia, "awe-display");
-            Extensions.AddClass(ia, "awe-val");
-            Extensions.AddClass(ia, "awe-txt");
-            Extensions.AddClass(ia, "o-infoc");
-            Extensions.Phill(ia, "placeholder", placeholder);
+            Extensions.AddClass(inAttr, "awe-display");
+            Extensions.AddClass(inAttr, "awe-val");
+            Extensions.AddClass(inAttr, "awe-txt");
+            Extensions.AddClass(inAttr, "o-infoc");
+            Extensions.Phill(inAttr, "placeholder", placeholder);
             // A hidden input has nothing visible to clear, so the clear button is dropped with it.
             if (hideInput)
             {
-                Extensions.AddIfLacks(ia, "type", "hidden");
-                clrButton = string.Empty;
+                Extensions.AddIfLacks(inAttr, "type", "hidden");
+                clearBtn = string.Empty;
             }
             else
             {
-                Extensions.AddIfLacks(ia, "type", "text");
+                Extensions.AddIfLacks(inAttr, "type", "text");
             }
             if (readonlyInput)
             {
-                Extensions.AddIfLacks(ia, "readonly", "readonly");
+                Extensions.AddIfLacks(inAttr, "readonly", "readonly");
                 // A read-only input is also taken out of tab order with -1.
-                Extensions.AddIfLacks(ia, "tabindex", "-1");
+                Extensions.AddIfLacks(inAttr, "tabindex", "-1");
             }
 
             if (!enabled)
             {
-                Extensions.AddIfLacks(ia, "disabled", "disabled");
+                Extensions.AddIfLacks(inAttr, "disabled", "disabled");
             }
 
-            var b = new Jb("dtp").Adds("format", dtformat).AddBool("changeYear", changeYear, false).AddBool("changeMonth", changeMonth, false).AddBool("showSeconds", showSeconds, false).AddBool("useTime", dt, false).Addsv("yearRange", yearRange).AddJsDate("minDate", minDate).AddJsDate("maxDate", maxDate).AddJsDate("defaultDate", defaultDate).AddBool("isRTL", isRtl).AddBool("inline", inlineCalendar, false).AddBool("selectRange", selectRange, false).Addsv("showOn", showOn).F("dayf", dayfunc).AddPresVal("numberOfMonths", numberOfMonths).Add("tag", tag.ToJson());
+            var jb = new Jb("dtp").Adds("format", dtformat).AddBool("changeYear", changeYear, false).AddBool("changeMonth", changeMonth, false).AddBool("showSeconds", showSeconds, false).AddBool("useTime", useTime, false).Addsv("yearRange", yearRange).AddJsDate("minDate", minDate).AddJsDate("maxDate", maxDate).AddJsDate("defaultDate", defaultDate).AddBool("isRTL", isRtl).AddBool("inline", inlineCalendar, false).AddBool("selectRange", selectRange, false).Addsv("showOn", showOn).F("dayf", dayfunc).AddPresVal("numberOfMonths", numberOfMonths).Add("tag", tag.ToJson());
             if (Opt != null)
             {
-                b.AddBool("showTodayBar", Opt.ShowTodayBar);
+                jb.AddBool("showTodayBar", Opt.ShowTodayBar);
             }
-            Util.AddCommon(new ComPrms(b) { id = ia["id"], enabled = enabled });
+            Util.AddCommon(new ComPrms(jb) { id = inAttr["id"], enabled = enabled });
 
-            var pb = string.Format("<button type=\"button\" class=\"awe-btn awe-dpbtn\" {1} aria-label=\"open\">{0}</button>", popupButtonText, disa);
+            var popupButton = string.Format("<button type=\"button\" class=\"awe-btn awe-dpbtn\" {1} aria-label=\"open\">{0}</button>", popupButtonText, disabled);
             // The inline calendar replaces the popup button with a container the calendar renders
             // into.
             if (inlineCalendar)
             {
-                Extensions.AddClass(fa, "awe-inl");
-                pb = "<div class='awe-ilc'></div>";
+                Extensions.AddClass(uiAttr, "awe-inl");
+                popupButton = "<div class='awe-ilc'></div>";
             }
 
-            b.Html = string.Format("<div {0} ><div class=\"awe-elcont\"><input {1} {2}/>{3}{4}</div></div>", new object[] { fa.DictToHtmlAttr(), ia.DictToHtmlAttr(), ai.UnobsValid(true), pb, clrButton });
-            return b;
+            jb.Html = string.Format("<div {0} ><div class=\"awe-elcont\"><input {1} {2}/>{3}{4}</div></div>", new object[] { uiAttr.DictToHtmlAttr(), inAttr.DictToHtmlAttr(), ai.UnobsValid(true), popupButton, clearBtn });
+            return jb;
         }
 
         /// <summary>

@@ -573,7 +573,7 @@ namespace Omu.AwesomeWebForms
                 Html = ai.Html,
                 Mods = mods
             };
-            Jb jov = new Jb("grid")
+            Jb jb = new Jb("grid")
                 .Add("columns", columns.ToGc(context))
                 .Add("hg", headerGroups.ToHg())
                 .Add("nsts", nests.ToNsts())
@@ -603,7 +603,7 @@ namespace Omu.AwesomeWebForms
                 .Add("tag", tag.ToJson());
             // Reads htmlAttr["id"], which is filled by AddIfLacks above unless the caller supplied
             // an id.
-            Util.AddCommon(new ComPrms(jov)
+            Util.AddCommon(new ComPrms(jb)
             {
                 parents = parents,
                 parameters = parameters,
@@ -627,19 +627,19 @@ namespace Omu.AwesomeWebForms
 
             var header = showHeader ? "<div class=\"awe-header\"><div class=\"awe-hcon\"><div class=\"awe-colw\"><table><colgroup></colgroup><tbody class=\"awe-hrow\"></tbody></table></div></div></div>" : "";
 
-            string gfc = "<div class=\"awe-gfc\"><div class=\"awe-tablc\"><div class=\"awe-tablw\">" + contentStr + "</div></div></div>";
+            string groupedColumn = "<div class=\"awe-gfc\"><div class=\"awe-tablc\"><div class=\"awe-tablw\">" + contentStr + "</div></div></div>";
 
-            string cnt = "<div class=\"awe-content awe-tablc\"><div class=\"awe-tablw\">" + contentStr + "</div></div>";
-            string mcontent = "<div class=\"awe-mcontent\">" + gfc + cnt + "</div>";
+            string table = "<div class=\"awe-content awe-tablc\"><div class=\"awe-tablw\">" + contentStr + "</div></div>";
+            string mcontent = "<div class=\"awe-mcontent\">" + groupedColumn + table + "</div>";
 
             string resizer = "<div class=\"awe-reh o-hid\" " + Util.HiddenAttrIfAllowed() + "><span class=\"awe-spindown-ico\"></span><span class=\"awe-spinup-ico\"></span></div>";
 
             // The markup strings above are built even on this path but are not used.
             if (replace)
             {
-                return jov.getFuncArg();
+                return jb.getFuncArg();
             }
-            return string.Format("<div {0}>{1}{2}{3} {4}{5}</div>{6}", htmlAttr.DictToHtmlAttr(), groupBar, header, mcontent, footer, resizer, jov.Render(false));
+            return string.Format("<div {0}>{1}{2}{3} {4}{5}</div>{6}", htmlAttr.DictToHtmlAttr(), groupBar, header, mcontent, footer, resizer, jb.Render(false));
         }
 
         /// <summary>
@@ -654,20 +654,20 @@ namespace Omu.AwesomeWebForms
                 throw new ArgumentNullException("HeaderGroups for Grid [{0}] is not set, but it has columns that use HeaderGroups".FormatWith(Awe.Prop));
             }
 
-            var lheaderGroups = headerGroups.ToList();
+            var headerGroupList = headerGroups.ToList();
             foreach (var column in columns.Where(o => o.HeaderGroups != null))
             {
                 var indices = new List<int>();
                 foreach (var headerGroup in column.HeaderGroups)
                 {
                     // FindIndex returns -1 for an unknown id, which the index check below rejects.
-                    var i = lheaderGroups.FindIndex(o => o.Id == headerGroup);
+                    var i = headerGroupList.FindIndex(o => o.Id == headerGroup);
                     indices.Add(i);
                 }
                 column.HeaderGroupsIndx = indices.ToArray();
             }
 
-            var p = new List<HeaderGroup>();
+            var leaf = new List<HeaderGroup>();
             foreach (var column in columns)
             {
                 if (column.HeaderGroupsIndx == null || column.HeaderGroupsIndx.Length <= 0) continue;
@@ -678,17 +678,17 @@ namespace Omu.AwesomeWebForms
                     {
                         throw new Exception("Grid [{0}] doesn\'t have a HeaderGroup with index [{1}] as set in column [{2}]".FormatWith(Awe.Prop, i, column.Bind));
                     }
-                    p.Add(headerGroups[i]);
+                    leaf.Add(headerGroups[i]);
                 }
 
-                if (p.FirstOrDefault(o => o.Level == 0) == null)
+                if (leaf.FirstOrDefault(o => o.Level == 0) == null)
                 {
                     throw new Exception("Columns with HeaderGroups are required to have one HeaderGroup with Level = 0; Grid [{0}] Column [{1}]"
                         .FormatWith(Awe.Prop, column.Bind));
                 }
-                // p is shared across columns and cleared for each, so the level-0 check applies to
+                // leaf is shared across columns and cleared for each, so the level-0 check applies to
                 // each column on its own.
-                p.Clear();
+                leaf.Clear();
             }
         }
     }

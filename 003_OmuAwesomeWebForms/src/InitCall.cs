@@ -64,14 +64,14 @@ namespace Omu.AwesomeWebForms
 
         internal override string Render()
         {
-            var prms = new Jb("ic").F("sf", success);
-            Util.AddCommon(new ComPrms(prms)
+            var jb = new Jb("ic").F("sf", success);
+            Util.AddCommon(new ComPrms(jb)
             {
                 id = ai.Prop + "-aweic", url = url, parents = parents, parameters = parameters, parameterFunc = parameterFunc
             });
             // The element id is the property name plus "-aweic", matching the id passed to
             // AddCommon above.
-            return string.Format(@"<div id=""{1}-aweic"" {2}>{0}</div>", prms, ai.Prop, Util.HiddenAttrOrClassHid());
+            return string.Format(@"<div id=""{1}-aweic"" {2}>{0}</div>", jb, ai.Prop, Util.HiddenAttrOrClassHid());
         }
     }
 }

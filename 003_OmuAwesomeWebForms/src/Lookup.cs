@@ -209,8 +209,8 @@ namespace Omu.AwesomeWebForms
 
         internal override Jb MidRender()
         {
-            IDictionary<string, string> ia, fa;
-            InitAttributes("Lookup", "awe-lookup-field", out ia, out fa);
+            IDictionary<string, string> inAttr, uiAttr;
+            InitAttributes("Lookup", "awe-lookup-field", out inAttr, out uiAttr);
             // Item and search urls default to the "GetItem" action and the configured search
             // action on the resolved controller.
             var url = Util.GetUrl(ai, getItemUrl, "GetItem", controller, area, null);
@@ -223,26 +223,26 @@ namespace Omu.AwesomeWebForms
                 searchform = Util.GetUrl(ai, searchFormUrl, "SearchForm", controller, area, null);
             }
 
-            ia.AddClass("awe-lookup");
-            var disa = enabled ? string.Empty : "disabled=\"disabled\"";
+            inAttr.AddClass("awe-lookup");
+            var disabled = enabled ? string.Empty : "disabled=\"disabled\"";
 
-            var pb = string.Format("<button type=\"button\" class=\"awe-btn awe-openbtn awe-lkpbtn\" {0} aria-label=\"open\">{1}</button>", disa, popupButtonText);
-            var clrButton = string.Empty;
+            var openButton = string.Format("<button type=\"button\" class=\"awe-btn awe-openbtn awe-lkpbtn\" {0} aria-label=\"open\">{1}</button>", disabled, popupButtonText);
+            var clearBtn = string.Empty;
             if (clearButton)
             {
-                clrButton = Util.GetClearButton(enabled);
+                clearBtn = Util.GetClearButton(enabled);
             }
 
             // The popup id is the input id plus "-awepw", e.g. "Category" gives "Category-awepw".
-            var popup = new Jb("").AddBool("fullscreen", fullscreen, false).Adds("id", ia["id"] + "-awepw").Adds("title", title).AddInt("width", width).AddBool("wws", widthWasSet, false).AddInt("maxw", maxWidth).AddInt("height", height).AddBool("hws", heightWasSet, false).AddBool("modal", modal, false).Adds("popupClass", popupClass).AddBool("loadOnce", true, false);
+            var popup = new Jb("").AddBool("fullscreen", fullscreen, false).Adds("id", inAttr["id"] + "-awepw").Adds("title", title).AddInt("width", width).AddBool("wws", widthWasSet, false).AddInt("maxw", maxWidth).AddInt("height", height).AddBool("hws", heightWasSet, false).AddBool("modal", modal, false).Adds("popupClass", popupClass).AddBool("loadOnce", true, false);
 
             // The search text is sent under both "st" and "stp".
-            var b = new Jb("lookup").AddBool("nenc", !encode, false).Add("p", popup.GetJsonObj()).Adds("getUrl", url).Adds("searchUrl", searchurl).Adds("ok", okText).Adds("cancel", cancelText).Adds("st", searchText).Adds("stp", searchText).Adds("mt", moreText).Adds("sf", searchform).Adds("pu", popupurl).AddBool("sc", searchOnChange, false).AddBool("tl", tableLayout, false).AddBool("hi", highlightChange, false).F("md", mod).Add("tag", tag.ToJson());
+            var jb = new Jb("lookup").AddBool("nenc", !encode, false).Add("p", popup.GetJsonObj()).Adds("getUrl", url).Adds("searchUrl", searchurl).Adds("ok", okText).Adds("cancel", cancelText).Adds("st", searchText).Adds("stp", searchText).Adds("mt", moreText).Adds("sf", searchform).Adds("pu", popupurl).AddBool("sc", searchOnChange, false).AddBool("tl", tableLayout, false).AddBool("hi", highlightChange, false).F("md", mod).Add("tag", tag.ToJson());
 
-            Util.AddCommon(new ComPrms(b) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, enabled = enabled, id = ia["id"], type = "lookup" });
+            Util.AddCommon(new ComPrms(jb) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, enabled = enabled, id = inAttr["id"], type = "lookup" });
 
-            b.Html = string.Format("<div {1}><div class=\"awe-elcont\"><input {2} {0} /><div class=\"awe-display\"><div class=\"awe-caption\">&nbsp;</div></div>{3}{4}</div></div>", ia.DictToHtmlAttr(), fa.DictToHtmlAttr(), ai.UnobsValid(unobsValid), pb, clrButton);
-            return b;
+            jb.Html = string.Format("<div {1}><div class=\"awe-elcont\"><input {2} {0} /><div class=\"awe-display\"><div class=\"awe-caption\">&nbsp;</div></div>{3}{4}</div></div>", inAttr.DictToHtmlAttr(), uiAttr.DictToHtmlAttr(), ai.UnobsValid(unobsValid), openButton, clearBtn);
+            return jb;
         }
     }
 }

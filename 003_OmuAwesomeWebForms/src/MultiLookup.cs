@@ -301,8 +301,8 @@ namespace Omu.AwesomeWebForms
         /// </summary>
         internal override Jb MidRender()
         {
-            IDictionary<string, string> attrs, divattr;
-            InitAttributes("MultiLookup", "awe-multilookup-field", out attrs, out divattr, true);
+            IDictionary<string, string> inAttr, uiAttr;
+            InitAttributes("MultiLookup", "awe-multilookup-field", out inAttr, out uiAttr, true);
 
             var getitemsurl = Util.GetUrl(ai,getItemsUrl, "GetItems", controller, area);
             var searchurl = Util.GetUrl(ai,searchUrl, Settings.Lookup.SearchAction, controller, area);
@@ -313,15 +313,15 @@ namespace Omu.AwesomeWebForms
             if (customSearch)
                 searchform = Util.GetUrl(ai, searchFormUrl, "SearchForm", controller, area);
 
-            attrs.AddClass("awe-multilookup");
+            inAttr.AddClass("awe-multilookup");
             var disb = Util.GetDisbStr(enabled);
-            var openbtn = string.Format(@"<button type=""button"" class=""awe-btn awe-openbtn awe-lkpbtn"" {0}>{1}</button>",disb, popupButtonText);
-            var ccb = this.clearButton ? Util.GetClearButton(enabled) : string.Empty;
+            var openButton = string.Format(@"<button type=""button"" class=""awe-btn awe-openbtn awe-lkpbtn"" {0}>{1}</button>",disb, popupButtonText);
+            var clearBtn = this.clearButton ? Util.GetClearButton(enabled) : string.Empty;
             // Popup settings; its id is the field id with "-awepw" appended, so each field gets
             // its own popup. The popup is always flagged to load once.
-            var p = new Jb("")
+            var popup = new Jb("")
                         .AddBool("fullscreen", fullscreen, false)
-                        .Adds("id", attrs["id"] + "-awepw")
+                        .Adds("id", inAttr["id"] + "-awepw")
                         .Adds("title", title)
                         .AddInt("width", width)
                         .AddBool("wws", widthWasSet, false)
@@ -332,10 +332,10 @@ namespace Omu.AwesomeWebForms
                         .Adds("popupClass", popupClass)
                         .AddBool("loadOnce",true,false);
 
-            var comopts = new Jb("multilookup")
+            var jb = new Jb("multilookup")
                 .AddBool("nenc", !encode, false)
-                .Add("p", p.GetJsonObj())
-                .Adds("nm", attrs["name"])
+                .Add("p", popup.GetJsonObj())
+                .Adds("nm", inAttr["name"])
                 .Adds("getMultipleUrl", getitemsurl)
                 .Adds("searchUrl", searchurl)
                 .Adds("ok", okText)
@@ -355,50 +355,50 @@ namespace Omu.AwesomeWebForms
 
             // Adds the options shared by all field types: parent fields, extra parameters and the
             // enabled state, keyed by the field id.
-            Util.AddCommon(new ComPrms(comopts)
+            Util.AddCommon(new ComPrms(jb)
                                {
                                    parents = parents,
                                    parameters = parameters,
                                    parameterFunc = parameterFunc,
-                                   id = attrs["id"],
+                                   id = inAttr["id"],
                                    enabled = enabled,
                                    type = "multilookup"
                                });
 
             // The visible input is disabled so that it does not post its own value; only the
             // hidden inputs inside the container carry the selection.
-            attrs.AddIfLacks("disabled", "disabled");
+            inAttr.AddIfLacks("disabled", "disabled");
             // Merged into any existing class value rather than replacing it.
-            attrs.AddOrMergeVal("class", "awe-array");
+            inAttr.AddOrMergeVal("class", "awe-array");
             // Only added when absent, so a data-name set by the caller wins over the field name.
-            attrs.AddIfLacks("data-name", attrs["name"]);
+            inAttr.AddIfLacks("data-name", inAttr["name"]);
 
-            var en = this.value as IEnumerable;
+            var values = this.value as IEnumerable;
             string valueinput="";
-            if (en != null)
+            if (values != null)
             {
-                foreach (var o in en)
+                foreach (var o in values)
                 {
                     // One hidden input per item, all sharing the field name so they post back as a
                     // list; null items post as an empty value, and both name and value are
                     // encoded.
-                    valueinput += "<input type=\"hidden\" name=\"" + attrs["name"].Encode() + "\" value=\"" + (o ?? "").ToString().Encode() + "\">";
+                    valueinput += "<input type=\"hidden\" name=\"" + inAttr["name"].Encode() + "\" value=\"" + (o ?? "").ToString().Encode() + "\">";
                 }
             }
             // With no value or an empty collection, a named checkbox stands in for the hidden
             // inputs, so the array container is never left without a named input.
             if(valueinput.Length==0)
-                valueinput = "<input type=\"checkbox\" name=\"" + attrs["name"].Encode() + "\"/>";
+                valueinput = "<input type=\"checkbox\" name=\"" + inAttr["name"].Encode() + "\"/>";
 
             // The markup puts the disabled field input, the hidden value inputs, the display list,
             // the open button and the optional clear button together in one container.
-            comopts.Html =
+            jb.Html =
                 string.Format(
                     @"<div {4}><div class=""awe-elcont""><input {0} {5} /><div "+ Util.HiddenAttrOrClassHid() + ">{1}</div><ul class=\"awe-display\"><li>&nbsp;</li></ul>{2}{3}</div></div>"
-                    ,attrs.DictToHtmlAttr(),valueinput,openbtn,ccb,divattr.DictToHtmlAttr(),ai.UnobsValid(unobsValid)
+                    ,inAttr.DictToHtmlAttr(),valueinput,openButton,clearBtn,uiAttr.DictToHtmlAttr(),ai.UnobsValid(unobsValid)
                     );
 
-            return comopts;
+            return jb;
         }
     }
 }

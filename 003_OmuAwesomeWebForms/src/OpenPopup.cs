@@ -73,13 +73,13 @@ namespace Omu.AwesomeWebForms
 
         internal override string Render()
         {
-            var sb = new Jb();
+            var jb = new Jb();
             // Height, width and maxw appear only when set; top is written only when true.
-            sb.Add("params", parameters).Addsv("title", title).AddPresVal("height", height).AddPresVal("width", width)
+            jb.Add("params", parameters).Addsv("title", title).AddPresVal("height", height).AddPresVal("width", width)
                 .AddPresVal("maxw", maxWidth).AddBool("top", top, false);
             // The name is placed between single quotes as is, and the call needs the client event
             // in scope.
-            return string.Format("awe.open('{0}', {1}, event)", name, sb.GetJsonObj());
+            return string.Format("awe.open('{0}', {1}, event)", name, jb.GetJsonObj());
         }
 
         public override string ToString()

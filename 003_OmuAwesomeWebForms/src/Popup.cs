@@ -194,7 +194,7 @@ namespace Omu.AwesomeWebForms
         internal virtual Jb GetJb()
         {
             // Content is serialized first so arbitrary markup travels as a JSON string value.
-            var prms = new Jb("").Adds("url", url).Add("btns", buttons.ToJson())
+            var jb = new Jb("").Adds("url", url).Add("btns", buttons.ToJson())
                 .Add("content", Autil.Serialize(content)).F("load", onLoad).AddBool("srv", true, false)
                 .AddBool("fullscreen", fullscreen, false).Adds("g", group).Adds("title", title)
                 .AddInt("width", width).AddBool("wws", widthWasSet, false)
@@ -204,9 +204,9 @@ namespace Omu.AwesomeWebForms
                 .AddBool("r", resizable, false).AddBool("top", top, false).AddBool("draggable", draggable, false)
                 .F("close", close);
 
-            Util.AddCommon(new ComPrms(prms) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, id = name });
+            Util.AddCommon(new ComPrms(jb) { parents = parents, parameters = parameters, parameterFunc = parameterFunc, id = name });
 
-            return prms;
+            return jb;
         }
     }
 
@@ -239,9 +239,9 @@ namespace Omu.AwesomeWebForms
 
         internal override string Render()
         {
-            var prms = GetJb();
+            var jb = GetJb();
             // Renders an inline handler call that needs the client-side event object in scope.
-            return string.Format("awe.op(event,{0})", prms.GetJsonObj());
+            return string.Format("awe.op(event,{0})", jb.GetJsonObj());
         }
 
         internal override Jb GetJb()
@@ -274,11 +274,11 @@ namespace Omu.AwesomeWebForms
 
         internal override string Render()
         {
-            var prms = GetJb();
+            var jb = GetJb();
             // The "ip" method name makes the client initialize the popup from the markup.
-            prms.MethodName = "ip";
+            jb.MethodName = "ip";
             // The element id is the popup name plus "-awein".
-            return string.Format(@"<div id=""{1}-awein"" {2}>{0}</div>", prms.Render(false),
+            return string.Format(@"<div id=""{1}-awein"" {2}>{0}</div>", jb.Render(false),
                 name, Util.HiddenAttrOrClassHid());
         }
     }

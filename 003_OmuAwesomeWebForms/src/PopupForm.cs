@@ -111,11 +111,11 @@ namespace Omu.AwesomeWebForms
 
         internal override string Render()
         {
-            var prms = GetJb();
+            var jb = GetJb();
             // The "ip" method name makes the client initialize the popup from the markup; the id
             // is the name plus "-awein".
-            prms.MethodName = "ip";
-            return string.Format(@"<div id=""{1}-awein"" {2}>{0}</div>", prms.Render(false),
+            jb.MethodName = "ip";
+            return string.Format(@"<div id=""{1}-awein"" {2}>{0}</div>", jb.Render(false),
                 name, Util.HiddenAttrOrClassHid());
         }
     }

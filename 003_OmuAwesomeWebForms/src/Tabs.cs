@@ -23,13 +23,13 @@ namespace Omu.AwesomeWebForms
 
         internal override string Render()
         {
-            IDictionary<String, string> lcontentAttr = htmlAttributes.GetHtmlAttributesDictionary();
-            lcontentAttr.AddClass("awe-tabscontent");
+            IDictionary<String, string> contentAttr = htmlAttributes.GetHtmlAttributesDictionary();
+            contentAttr.AddClass("awe-tabscontent");
             // Without a given name a new GUID is used, so the id differs on every render and
             // script cannot rely on it.
             name = name ?? Guid.NewGuid().ToString();
-            String str = string.Format("<div id='{0}' class='awe-tabs {1}'>", name, cssClass);
-            str += "<div class='awe-tabsbar'>";
+            String html = string.Format("<div id='{0}' class='awe-tabs {1}'>", name, cssClass);
+            html += "<div class='awe-tabsbar'>";
             bool first = true;
             foreach (Tab tab in tabs)
             {
@@ -38,53 +38,52 @@ namespace Omu.AwesomeWebForms
                 string active = first ? "awe-active" : string.Empty;
                 if (tab.Button != null)
                 {
-                    str += tab.Button;
+                    html += tab.Button;
                 }
                 else
                 {
                     // Title and content are inserted without HTML encoding, so callers pass
                     // markup-ready text.
-                    str += string.Format("<button type=\"button\" class=\"awe-tab-btn {0}\">{1}</button>", active, tab.Name);
+                    html += string.Format("<button type=\"button\" class=\"awe-tab-btn {0}\">{1}</button>", active, tab.Name);
                 }
                 first = false;
             }
-            str += "</div>";
-            str += string.Format("<div {0}>", lcontentAttr.DictToHtmlAttr());
-            bool first2 = true;
+            html += "</div>";
+            html += string.Format("<div {0}>", contentAttr.DictToHtmlAttr());
+            bool firstPane = true;
             foreach (Tab tab in tabs)
             {
                 // Every pane after the first is hidden inline; the startup script is expected to
                 // switch panes by index, so both loops must keep the same order.
-                string display = first2 ? string.Empty : "style=\"display:none;\"";
+                string display = firstPane ? string.Empty : "style=\"display:none;\"";
                 string inclass = string.Format("awe-tab {0}", tab.CssClass);
                 // A custom button is also repeated inside its pane, wrapped with the optional
                 // content; without content only the button is written.
                 if (tab.Button != null)
                 {
-                    string str2 = string.Empty;
+                    string content = string.Empty;
                     if (tab.Content != null)
                     {
-                        str2 = string.Format("<div class=\"{0}\">{1}</div>", inclass, tab.Content);
+                        content = string.Format("<div class=\"{0}\">{1}</div>", inclass, tab.Content);
                     }
-                    str += string.Format("<div {0}>{1}{2}</div>", display, tab.Button, str2);
+                    html += string.Format("<div {0}>{1}{2}</div>", display, tab.Button, content);
                 }
                 else
                 {
                     // The data-caption attribute carries the title, encoded for the attribute, for
                     // panes whose button was generated here.
-                    str += string.Format("<div data-caption='{0}' class='{1}' {2}>{3}</div>", Autil.Encode(tab.Name), inclass, display, tab.Content);
+                    html += string.Format("<div data-caption='{0}' class='{1}' {2}>{3}</div>", Autil.Encode(tab.Name), inclass, display, tab.Content);
                 }
-                first2 = false;
+                firstPane = false;
             }
-            str += "</div>";
-            str += "</div>";
+            html += "</div>";
+            html += "</div>";
             var jb = new Jb("tabs");
-            var _x = new ComPrms(jb) { id = name };
-            Util.AddCommon(_x);
+            Util.AddCommon(new ComPrms(jb) { id = name });
             // The startup script is appended after the markup so the element with this id exists
             // when it runs.
-            str += jb.Render(false);
-            return str;
+            html += jb.Render(false);
+            return html;
         }
 
         public Tabs<T> HtmlAttributes(object tabContentAttr)

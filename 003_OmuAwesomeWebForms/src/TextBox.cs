@@ -152,9 +152,9 @@ namespace Omu.AwesomeWebForms
         {
             numeric = true;
             showSpinners = true;
-            var tbsc = new NumericCfg(this);
-            tbsc.ShowSpinners(showSpinners);
-            setcfg(tbsc);
+            var cfg = new NumericCfg(this);
+            cfg.ShowSpinners(showSpinners);
+            setcfg(cfg);
             return this;
         }
 
@@ -186,37 +186,37 @@ namespace Omu.AwesomeWebForms
             // only through an explicit min or allowNegative.
             if (min == null && !allowNegative) min = 0;
 
-            IDictionary<String, String> ai;
-            IDictionary<String, String> af;
-            Util.InitAttributes(ai: this.ai, value: value, svalue: null, prefix: prefix, cssClass: null, inputHtmlAttributes: inputHtmlAttributes, inputDictHtmlAttributes: inputDictHtmlAttributes, htmlAttributes: htmlAttributes, dictHtmlAttributes: dictHtmlAttributes, fieldClass: "awe-txt-field", inAttr: out ai, uiAttr: out af);
-            af.AddComposEdFieldClass();
-            af.AddClass("o-txtf");
+            IDictionary<String, String> inAttr;
+            IDictionary<String, String> uiAttr;
+            Util.InitAttributes(ai: ai, value: value, svalue: null, prefix: prefix, cssClass: null, inputHtmlAttributes: inputHtmlAttributes, inputDictHtmlAttributes: inputDictHtmlAttributes, htmlAttributes: htmlAttributes, dictHtmlAttributes: dictHtmlAttributes, fieldClass: "awe-txt-field", inAttr: out inAttr, uiAttr: out uiAttr);
+            uiAttr.AddComposEdFieldClass();
+            uiAttr.AddClass("o-txtf");
             if (bigSpinButtons)
             {
-                af.AddClass("awe-bigSpin");
+                uiAttr.AddClass("awe-bigSpin");
             }
             // The bound input is hidden; the user edits the separate "-awed" input and the script
             // copies the value back.
-            ai.AddIfLacks("type", "hidden");
+            inAttr.AddIfLacks("type", "hidden");
             if (showSpinners)
             {
                 editorHtmlAttributes.AddClass("awe-hasSpinners");
             }
             // Both '.' and ',' are replaced by the culture separator, so with "," as separator
             // "1.5" becomes "1,5"; a thousands separator would also be changed.
-            if (ai.ContainsKey("value") && numeric)
+            if (inAttr.ContainsKey("value") && numeric)
             {
-                ai["value"] = ai["value"].Replace(".", decsep).Replace(",", decsep);
+                inAttr["value"] = inAttr["value"].Replace(".", decsep).Replace(",", decsep);
             }
             // With a format function the editor starts empty and the script fills in the formatted
             // text.
-            if (formatFunc == null && ai.ContainsKey("value"))
+            if (formatFunc == null && inAttr.ContainsKey("value"))
             {
-                editorHtmlAttributes["value"] = ai["value"];
+                editorHtmlAttributes["value"] = inAttr["value"];
             }
             // The editor id is taken from the hidden input id, which InitAttributes always sets,
             // so a missing key would throw here.
-            editorHtmlAttributes.AddIfLacks("id", ai["id"] + "-awed");
+            editorHtmlAttributes.AddIfLacks("id", inAttr["id"] + "-awed");
             editorHtmlAttributes.Phill("placeholder", placeholder);
             editorHtmlAttributes.AddIfLacks("type", "text");
             editorHtmlAttributes.AddIfLacks("size", "1");
@@ -231,7 +231,7 @@ namespace Omu.AwesomeWebForms
             if (!enabled)
             {
                 editorHtmlAttributes.AddIfLacks("disabled", "disabled");
-                af.AddClass("awe-disabled");
+                uiAttr.AddClass("awe-disabled");
             }
             editorHtmlAttributes.AutocompleteOff();
             if (cssClass != null)
@@ -240,7 +240,7 @@ namespace Omu.AwesomeWebForms
             }
             // The step uses the invariant culture so the script always reads a '.' decimal point,
             // for example 0.5 rather than "0,5".
-            var x = new Jb("txt").AddBool("num", numeric, false)
+            var jb = new Jb("txt").AddBool("num", numeric, false)
                 .AddBool("ss", showSpinners, false)
                 .Add("stp", step.ToString(CultureInfo.InvariantCulture))
                 .Adds("sep", decsep)
@@ -250,37 +250,36 @@ namespace Omu.AwesomeWebForms
                 .Add("min", (min ?? string.Empty).ToString())
                 .F("ff", formatFunc)
                 ;
-            var _x = new ComPrms(x) { id = ai["id"], enabled = enabled };
-            Util.AddCommon(_x);
-            string spinPart = string.Empty;
-            string spinPart2 = string.Empty;
+            Util.AddCommon(new ComPrms(jb) { id = inAttr["id"], enabled = enabled });
+            string rightSpin = string.Empty;
+            string leftSpin = string.Empty;
 
             if (showSpinners)
             {
                 string disb = Util.GetDisbStr(enabled);
                 // The right block holds both up and down buttons and the left block only down;
                 // both are written and the CSS classes decide which shows.
-                spinPart = "<div class=\"awe-spincont awe-rightSpin\">" + ("<button type=\"button\" tabindex=\"-1\" " + disb + " class=\"awe-btn awe-spinbtn awe-spinup\" aria-label=\"increase value\"><span class=\"awe-spinup-ico\">+</span></button>") + ("<button type=\"button\" tabindex=\"-1\" " + disb + " class=\"awe-btn awe-spinbtn awe-spindown\" aria-label=\"decrease value\"><span class=\"awe-spindown-ico\">-</span></button>") + "</div>";
-                spinPart2 = "<div class=\"awe-spincont awe-leftSpin\">" + ("<button type=\"button\" tabindex=\"-1\" " + disb + " class=\"awe-btn awe-spinbtn awe-spindown\" aria-label=\"decrease value\"><span class=\"awe-spindown-ico\">-</span></button>") + "</div>";
+                rightSpin = "<div class=\"awe-spincont awe-rightSpin\">" + ("<button type=\"button\" tabindex=\"-1\" " + disb + " class=\"awe-btn awe-spinbtn awe-spinup\" aria-label=\"increase value\"><span class=\"awe-spinup-ico\">+</span></button>") + ("<button type=\"button\" tabindex=\"-1\" " + disb + " class=\"awe-btn awe-spinbtn awe-spindown\" aria-label=\"decrease value\"><span class=\"awe-spindown-ico\">-</span></button>") + "</div>";
+                leftSpin = "<div class=\"awe-spincont awe-leftSpin\">" + ("<button type=\"button\" tabindex=\"-1\" " + disb + " class=\"awe-btn awe-spinbtn awe-spindown\" aria-label=\"decrease value\"><span class=\"awe-spindown-ico\">-</span></button>") + "</div>";
             }
             var clearBtn = clearButton ? Util.GetClearButton(enabled) : string.Empty;
             // The placeholders are out of order on purpose: {6} puts the left spinner before the
             // editor, while {3} and {5} put the right spinner and clear button after it.
-            x.Html = String.Format("<div {0}>"
+            jb.Html = String.Format("<div {0}>"
                                    + "<div class=\"awe-elcont\">"
                                    + "<input {1} {2}/>"
                                    + "{6}"
                                    + "<input {4}>{3}{5}"
                                    + "</div>"
                                    + "</div>",
-                                   af.DictToHtmlAttr(),
-                                   ai.DictToHtmlAttr(),
-                                   this.ai.UnobsValid(true),
-                                   spinPart,
+                                   uiAttr.DictToHtmlAttr(),
+                                   inAttr.DictToHtmlAttr(),
+                                   ai.UnobsValid(true),
+                                   rightSpin,
                                    editorHtmlAttributes.DictToHtmlAttr(),
                                    clearBtn,
-                                   spinPart2);
-            return x;
+                                   leftSpin);
+            return jb;
         }
 
         /// <summary>

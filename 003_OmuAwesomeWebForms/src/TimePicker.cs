@@ -57,55 +57,54 @@ namespace Omu.AwesomeWebForms
 
         internal override String Render()
         {
-            IDictionary<String, String> ai;
-            IDictionary<String, String> af;
-            this.InitAttributes("awe-timepicker-field", out ai, out af);
-            ai.AddIfLacks("type", "hidden");
-            ai.AddDisabled(enabled);
-            af.AddDisabled(enabled);
+            IDictionary<String, String> inAttr;
+            IDictionary<String, String> uiAttr;
+            this.InitAttributes("awe-timepicker-field", out inAttr, out uiAttr);
+            inAttr.AddIfLacks("type", "hidden");
+            inAttr.AddDisabled(enabled);
+            uiAttr.AddDisabled(enabled);
 
             // A missing value shows as midnight, the default DateTime, but the hidden input keeps
             // no value.
             if (!value.HasValue) value = new DateTime();
-            var val = value.Value;
-            DateTimeFormatInfo dtInf = culture.DateTimeFormat;
+            var time = value.Value;
+            DateTimeFormatInfo formatInfo = culture.DateTimeFormat;
             // Any 'h' in the short time pattern means a 12-hour clock; 'H' does not match because
             // the check is case-sensitive.
-            bool is12 = dtInf.ShortTimePattern.Contains("h");
+            bool use12H = formatInfo.ShortTimePattern.Contains("h");
 
-            string lhour;
+            string selectedHour;
             IEnumerable<String> hours;
-            int i = 0;
+            int minute = 0;
             var minuteSteps = new List<Int32>();
 
             // The minutes run from 0 in steps below 60; a step of 7 gives 0, 7, ..., 56.
-            while (i < 60)
+            while (minute < 60)
             {
-                minuteSteps.Add(i);
-                i += minuteStep;
+                minuteSteps.Add(minute);
+                minute += minuteStep;
             }
 
             var minutes = minuteSteps.Select(o => o.ToString("D2"));
-            var ampm = new[] { dtInf.AMDesignator, dtInf.PMDesignator };
+            var ampm = new[] { formatInfo.AMDesignator, formatInfo.PMDesignator };
 
-            string apm = "",
-                   lmin = val.ToString("mm");
+            string amSelect = "",
+                   selectedMinute = time.ToString("mm");
 
-            if (is12)
+            if (use12H)
             {
-                lhour = val.ToString("hh");
-                var lapm = val.ToString("tt");
+                selectedHour = time.ToString("hh");
+                var selectedAmPm = time.ToString("tt");
                 hours = Enumerable.Range(1, 12).Select(o => o.ToString("D2"));
-                apm = "<select class='awe-apm awe-display'>" + RenderDropdown(ampm, lapm) + "</select>";
+                amSelect = "<select class='awe-apm awe-display'>" + RenderDropdown(ampm, selectedAmPm) + "</select>";
             }
             else
             {
-                lhour = val.ToString("HH");
+                selectedHour = time.ToString("HH");
                 hours = Enumerable.Range(0, 24).Select(o => o.ToString("D2"));
             }
-            var x = new Jb("tmp").Adds("s", Autil.TimeSeparator(culture));
-            var _x = new ComPrms(x) { id = ai["id"] };
-            Util.AddCommon(_x);
+            var jb = new Jb("tmp").Adds("s", Autil.TimeSeparator(culture));
+            Util.AddCommon(new ComPrms(jb) { id = inAttr["id"] });
             return String.Format(
                             "<div {4}>\r\n"
                             + "<input {3}>\r\n"
@@ -113,12 +112,12 @@ namespace Omu.AwesomeWebForms
                             + "<select class='awe-min awe-display'>{1}</select>{2}"
                             + "{5}"
                             + "</div>"
-                            , RenderDropdown(hours, lhour)
-                            , RenderDropdown(minutes, lmin)
-                            , apm
-                            , ai.DictToHtmlAttr()
-                            , af.DictToHtmlAttr()
-                            , x);
+                            , RenderDropdown(hours, selectedHour)
+                            , RenderDropdown(minutes, selectedMinute)
+                            , amSelect
+                            , inAttr.DictToHtmlAttr()
+                            , uiAttr.DictToHtmlAttr()
+                            , jb);
         }
 
         private string RenderDropdown(IEnumerable<String> values, string selectedValue)
@@ -150,20 +149,20 @@ namespace Omu.AwesomeWebForms
             fullName = inAttr.AddIfLacks("name", fullName);
             inAttr.AddIfLacks("id", ai.GetId(fullName, prefix));
             // A Web Forms control's posted value is a string, read as DatePicker reads it.
-            var vv = Autil.GetValue(ai, fullName, setValue);
-            if (vv is string)
+            var dataVal = Autil.GetValue(ai, fullName, setValue);
+            if (dataVal is string)
             {
                 DateTime parsed;
-                DateTime.TryParse((string)vv, out parsed);
-                vv = parsed;
+                DateTime.TryParse((string)dataVal, out parsed);
+                dataVal = parsed;
             }
-            value = (DateTime?)vv;
+            value = (DateTime?)dataVal;
             if (value.HasValue)
             {
-                DateTime lval = value.Value;
+                DateTime time = value.Value;
                 // The hidden value uses the culture's short time pattern, the same culture used
                 // for the selects.
-                inAttr.AddIfLacks("value", lval.ToString(culture.DateTimeFormat.ShortTimePattern));
+                inAttr.AddIfLacks("value", time.ToString(culture.DateTimeFormat.ShortTimePattern));
             }
             uiAttr = htmlAttributes.GetHtmlAttributesDictionary(dictHtmlAttributes);
             // Model state errors are shown by adding the standard MVC validation class to the
@@ -234,16 +233,16 @@ namespace Omu.AwesomeWebForms
         {
             // MidRender expects Opt to be set already; with Opt null it throws a
             // NullReferenceException.
-            string frmt = Autil.CurrentTimeFormat(Opt.ShowSeconds);
+            string format = Autil.CurrentTimeFormat(Opt.ShowSeconds);
 
-            this.ai.Prop = Opt.Name;
+            ai.Prop = Opt.Name;
 
-            IDictionary<String, String> ai;
-            IDictionary<String, String> af;
+            IDictionary<String, String> inAttr;
+            IDictionary<String, String> uiAttr;
 
             // DateTime values are formatted with the current culture's long or short time form to
             // match the script format; other values become strings.
-            Func<Object, String> cf = (object val) =>
+            Func<Object, String> formatValue = (object val) =>
             {
                 if (val is DateTime)
                 {
@@ -257,17 +256,16 @@ namespace Omu.AwesomeWebForms
                 return val.ToNStr();
             };
 
-            Util.InitAttributes(ai: this.ai, value: Opt.Value, svalue: Opt.Svalue, prefix: Opt.Prefix, cssClass: Opt.CssClass, inputHtmlAttributes: Opt.InputAttr, inputDictHtmlAttributes: null, htmlAttributes: Opt.FieldAttr, dictHtmlAttributes: null, fieldClass: null, inAttr: out ai, uiAttr: out af, isEnabled: Opt.Enabled ?? true, valueRenderer: cf);
-            ai.AddIfLacks("type", "hidden");
+            Util.InitAttributes(ai: ai, value: Opt.Value, svalue: Opt.Svalue, prefix: Opt.Prefix, cssClass: Opt.CssClass, inputHtmlAttributes: Opt.InputAttr, inputDictHtmlAttributes: null, htmlAttributes: Opt.FieldAttr, dictHtmlAttributes: null, fieldClass: null, inAttr: out inAttr, uiAttr: out uiAttr, isEnabled: Opt.Enabled ?? true, valueRenderer: formatValue);
+            inAttr.AddIfLacks("type", "hidden");
             var jb = new Jb("timePicker")
                                       .AddBool("clearBtn", Opt.ClearBtn)
                                       .AddEnabled(Opt.Enabled)
                                       .AddBool("showSeconds", Opt.ShowSeconds, false)
-                                      .Adds("format", frmt)
+                                      .Adds("format", format)
                                       ;
-            var _x = new ComPrms(jb) { enabled = Opt.Enabled, id = ai["id"], type = "timePicker" };
-            Util.AddCommon(_x);
-            jb.Html = String.Format("<div {0} ><input {1} {2} /><div class='awe-display'></div></div>", af.DictToHtmlAttr(), ai.DictToHtmlAttr(), this.ai.UnobsValid(true));
+            Util.AddCommon(new ComPrms(jb) { enabled = Opt.Enabled, id = inAttr["id"], type = "timePicker" });
+            jb.Html = String.Format("<div {0} ><input {1} {2} /><div class='awe-display'></div></div>", uiAttr.DictToHtmlAttr(), inAttr.DictToHtmlAttr(), ai.UnobsValid(true));
             return jb;
         }
 
