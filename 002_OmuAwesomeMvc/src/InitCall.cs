@@ -76,8 +76,8 @@ namespace Omu.AwesomeMvc
         /// </summary>
         internal override string Render()
         {
-            var o = new Jb("ic").Adds("i", ai.Prop + "-aweic").Adds("u", url).Add("data", Util.ToData(parents)).Add("pars", Util.ToParams(parameters)).F("parf", parameterFunc).F("sf", success);
-            return string.Format("<div id=\"{1}-aweic\" style=\"display:none;\">{0}</div>", o, ai.Prop);
+            var jb = new Jb("ic").Adds("i", ai.Prop + "-aweic").Adds("u", url).Add("data", Util.ToData(parents)).Add("pars", Util.ToParams(parameters)).F("parf", parameterFunc).F("sf", success);
+            return string.Format("<div id=\"{1}-aweic\" style=\"display:none;\">{0}</div>", jb, ai.Prop);
         }
     }
 }

@@ -206,9 +206,9 @@ namespace Omu.AwesomeMvc
         /// </summary>
         internal override Jb MidRender()
         {
-            IDictionary<string, string> dict;
-            IDictionary<string, string> attrDict;
-            InitAttributes("Lookup", "awe-lookup-field", out dict, out attrDict, false);
+            IDictionary<string, string> inAttr;
+            IDictionary<string, string> uiAttr;
+            InitAttributes("Lookup", "awe-lookup-field", out inAttr, out uiAttr, false);
             var lookupUrl = getItemUrl ?? Autil.Action(ai, "GetItem", controller, area);
             var searchurl = searchUrl ?? Autil.Action(ai, Settings.Lookup.SearchAction, controller, area);
             // A search form URL is resolved only when CustomSearch is on; otherwise "sf" is null
@@ -217,7 +217,7 @@ namespace Omu.AwesomeMvc
                 ? (searchFormUrl ?? Autil.Action(ai, "SearchForm", controller, area))
                 : null;
 
-            dict.AddClass("awe-lookup");
+            inAttr.AddClass("awe-lookup");
             var clear = "";
             // The clear button carries disabled when the control is disabled, so it cannot clear a
             // value the user cannot edit.
@@ -229,9 +229,9 @@ namespace Omu.AwesomeMvc
             // Popup options object. The popup id is derived from the field id, for example
             // "Country" becomes "Country-awepw". "dntr" is always true, so the lookup popup is
             // kept when closed and not removed.
-            var pw = new Jb("")
+            var popup = new Jb("")
                    .AddBool("f", fullscreen)
-                   .Adds("i", dict["id"] + "-awepw")
+                   .Adds("i", inAttr["id"] + "-awepw")
                    .Adds("t", title)
                    .AddInt("w", width)
                    .AddBool("wws", widthWasSet)
@@ -243,8 +243,8 @@ namespace Omu.AwesomeMvc
                    .AddBool("dntr", true);
             var jb = new Jb("lookup")
                     .Adds("type", "lookup")
-                    .Add("p", pw.GetJsonObj())
-                    .Adds("i", dict["id"])
+                    .Add("p", popup.GetJsonObj())
+                    .Adds("i", inAttr["id"])
                     .Adds("getUrl", lookupUrl)
                     .Adds("searchUrl", searchurl)
                     .Add("data", Util.ToData(parents))
@@ -265,7 +265,7 @@ namespace Omu.AwesomeMvc
             // {2} is placed inside the input tag, so unobtrusive validation attributes end up on
             // the value input and not on the wrapper div.
             jb.Html = string.Format(@"<div {1}><input {2} {0} />
-<div class='awe-display'><div class='awe-caption'>&nbsp;</div></div><button type='button' class='awe-btn awe-openbtn'><span class='awe-icon awe-icon-win'>{3}</span></button>{4}</div>", dict.DictToHtmlAttr(), attrDict.DictToHtmlAttr(), ai.UnobsValid(unobsValid), Settings.Lookup.PopupButtonText, clear);
+<div class='awe-display'><div class='awe-caption'>&nbsp;</div></div><button type='button' class='awe-btn awe-openbtn'><span class='awe-icon awe-icon-win'>{3}</span></button>{4}</div>", inAttr.DictToHtmlAttr(), uiAttr.DictToHtmlAttr(), ai.UnobsValid(unobsValid), Settings.Lookup.PopupButtonText, clear);
 
             return jb;
         }

@@ -209,26 +209,26 @@ namespace Omu.AwesomeMvc
         /// </summary>
         internal override Jb MidRender()
         {
-            IDictionary<string, string> dict;
-            IDictionary<string, string> attrDict;
+            IDictionary<string, string> inAttr;
+            IDictionary<string, string> uiAttr;
             // The last argument differs from Lookup (true rather than false). Its effect lies in
             // InitAttributes.
-            InitAttributes("MultiLookup", "awe-multilookup-field", out dict, out attrDict, true);
+            InitAttributes("MultiLookup", "awe-multilookup-field", out inAttr, out uiAttr, true);
             var lookupUrl = getItemsUrl ?? Autil.Action(ai, "GetItems", controller, area);
             var searchurl = searchUrl ?? Autil.Action(ai, Settings.Lookup.SearchAction, controller, area);
             var selectedurl = selectedUrl ?? Autil.Action(ai, Settings.MultiLookup.SelectedAction, controller, area);
             var searchFormurl = customSearch ? (searchFormUrl ?? Autil.Action(ai, "SearchForm", controller, area)) : null;
 
-            dict.AddClass("awe-multilookup");
+            inAttr.AddClass("awe-multilookup");
             var clear = "";
             if (clearButton)
                 clear = string.Format("<button class='awe-btn awe-clearbtn' type='button' {0}><span class='awe-icon awe-icon-x'>{1}</span></button>",
                     (isEnabled ? "" : "disabled = 'disabled'"),
                     Settings.MultiLookup.ClearButtonText);
 
-            var pw = new Jb("")
+            var popup = new Jb("")
                    .AddBool("f", fullscreen)
-                   .Adds("i", dict["id"] + "-awepw")
+                   .Adds("i", inAttr["id"] + "-awepw")
                    .Adds("t", title)
                    .AddInt("w", width)
                    .AddBool("wws", widthWasSet)
@@ -242,9 +242,9 @@ namespace Omu.AwesomeMvc
             // that same name.
             var jb = new Jb("multilookup")
                     .Adds("type", "multilookup")
-                    .Add("p", pw.GetJsonObj())
-                    .Adds("i", dict["id"])
-                    .Adds("nm", dict["name"])
+                    .Add("p", popup.GetJsonObj())
+                    .Adds("i", inAttr["id"])
+                    .Adds("nm", inAttr["name"])
                     .Adds("getMultipleUrl", lookupUrl)
                     .Adds("searchUrl", searchurl)
                     .Add("data", Util.ToData(parents))
@@ -265,28 +265,28 @@ namespace Omu.AwesomeMvc
                     .F("md", mod)
                     .Add("tag", tag.ToJson());
 
-            // The main input gets disabled unless the dict already has it. Disabled inputs are not
+            // The main input gets disabled unless the input attributes already have it. Disabled inputs are not
             // posted, so only the hidden inputs below carry the selected values.
-            dict.AddIfLacks("disabled", "disabled");
-            dict.AddOrMergeVal("class", "awe-array");
+            inAttr.AddIfLacks("disabled", "disabled");
+            inAttr.AddOrMergeVal("class", "awe-array");
             // data-name keeps the field name readable on the element. AddIfLacks leaves any
             // existing attribute in place.
-            dict.AddIfLacks("data-name", dict["name"]);
+            inAttr.AddIfLacks("data-name", inAttr["name"]);
             // Each item of an enumerable value becomes one hidden input, with nulls written as
             // empty strings. A string value is itself IEnumerable, so it would produce one input
             // per character.
             var values = value as IEnumerable;
-            var chks = "";
+            var valueInputs = "";
             if (values != null)
                 foreach (var v in values)
-                    chks += "<input type='hidden' name='" + Autil.Encode(dict["name"]) + "' value='" + Autil.Encode((v ?? "").ToString()) + "'>";
+                    valueInputs += "<input type='hidden' name='" + Autil.Encode(inAttr["name"]) + "' value='" + Autil.Encode((v ?? "").ToString()) + "'>";
             // With no values, a single unchecked checkbox is written under the field name. An
             // unchecked checkbox is not posted, yet the name stays present in the form.
-            if (chks.Length == 0)
-                chks = "<input type='checkbox' name='" + Autil.Encode(dict["name"]) + "'/>";
+            if (valueInputs.Length == 0)
+                valueInputs = "<input type='checkbox' name='" + Autil.Encode(inAttr["name"]) + "'/>";
 
             jb.Html = string.Format(@"<div {4}><input {0} {5} /><div style='display:none;'>{1}</div>
-<ul class='awe-display'><li>&nbsp;</li></ul><button type='button' class='awe-btn awe-openbtn'><span class='awe-icon awe-icon-win'>{2}</span></button>{3}</div>", dict.DictToHtmlAttr(), chks, Settings.MultiLookup.PopupButtonText, clear, attrDict.DictToHtmlAttr(), ai.UnobsValid(unobsValid));
+<ul class='awe-display'><li>&nbsp;</li></ul><button type='button' class='awe-btn awe-openbtn'><span class='awe-icon awe-icon-win'>{2}</span></button>{3}</div>", inAttr.DictToHtmlAttr(), valueInputs, Settings.MultiLookup.PopupButtonText, clear, uiAttr.DictToHtmlAttr(), ai.UnobsValid(unobsValid));
             return jb;
         }
 

@@ -35,28 +35,28 @@ namespace Omu.AwesomeMvc
 
 		internal override string Render()
 		{
-			var dict = Extensions.GetHtmlAttributesDictionary(htmlAttributes, null);
-		    dict.AddClass("awe-tabscontent");
+			var contentAttr = Extensions.GetHtmlAttributesDictionary(htmlAttributes, null);
+		    contentAttr.AddClass("awe-tabscontent");
 			// Without a name a random GUID becomes the id, so the id changes on every render.
 			name = name ?? Guid.NewGuid().ToString();
-			var s = string.Format("<div id='{0}' class='awe-tabs {1}'>", name, cssClass);
-		    s += "<div class='awe-tabsbar'></div>";
-			s += string.Format("<div {0}>", dict.DictToHtmlAttr());
+			var html = string.Format("<div id='{0}' class='awe-tabs {1}'>", name, cssClass);
+		    html += "<div class='awe-tabsbar'></div>";
+			html += string.Format("<div {0}>", contentAttr.DictToHtmlAttr());
 			foreach (var t in tabs)
 			{
 				// Captions are encoded for their attribute; tab classes and content are inserted
 				// unencoded, so the content is taken as raw HTML.
-				s += string.Format("<div data-caption='{0}' class='awe-tab {1}'>{2}</div>", Autil.Encode(t.Name), t.CssClass, t.Content);
+				html += string.Format("<div data-caption='{0}' class='awe-tab {1}'>{2}</div>", Autil.Encode(t.Name), t.CssClass, t.Content);
 			}
 
-			s += "</div>";
-			s += "</div>";
+			html += "</div>";
+			html += "</div>";
             var jb = new Jb("tabs")
                 .Adds("i", name);
             // Appends the init script from Jb's string form after the markup, tied to the
             // container id.
-            s += jb;
-			return s;
+            html += jb;
+			return html;
 		}
 
 		public Tabs<T> HtmlAttributes(object o)
