@@ -31,34 +31,34 @@ namespace Omu.AwesomeMvc
         /// </summary>
         private Jb MidRender()
         {
-            IDictionary<string, string> inputAttrs, fieldAttrs;
+            IDictionary<string, string> inAttr, uiAttr;
             // The true passed here asks for the "name" and "id" entries that the indexers below
             // read. The Ui base keeps no svalue, so null goes in its place.
             Util.InitAttributes(ai, value, null, prefix, null, htmlAttributes, dictHtmlAttributes, null, null, null,
-                out inputAttrs, out fieldAttrs, true, null, false);
+                out inAttr, out uiAttr, true, null, false);
 
             // The default controller comes from the input's final name, so it must follow
             // InitAttributes. An explicit Controller(...) call still takes precedence as long as
             // DefaultController keeps any non-null value.
-            controller = controller.DefaultController(inputAttrs["name"], "Autocomplete");
-            inputAttrs.AddClass("awe-autocomplete");
-            inputAttrs.AddClass(cssClass);
-            inputAttrs.AddIfLacks("type", "text");
+            controller = controller.DefaultController(inAttr["name"], "Autocomplete");
+            inAttr.AddClass("awe-autocomplete");
+            inAttr.AddClass(cssClass);
+            inAttr.AddIfLacks("type", "text");
             // Browser autofill is turned off so it cannot overlap the widget's own suggestion
             // list. A caller-supplied autocomplete attribute still wins.
-            inputAttrs.AddIfLacks("autocomplete", "off");
+            inAttr.AddIfLacks("autocomplete", "off");
 
-            inputAttrs.Phill("placeholder", placeholder);
-            inputAttrs.Phill("maxlength", maxLength);
+            inAttr.Phill("placeholder", placeholder);
+            inAttr.Phill("maxlength", maxLength);
 
-            inputAttrs.AddClass("awe-txt");
+            inAttr.AddClass("awe-txt");
 
             var hidden = string.Empty;
             // The hidden input carries the selected item's key alongside the visible text. An
             // explicit PropId or PropIdValue beats the derived name and the ViewData lookup.
             if (generatePropId)
             {
-                propId = propId ?? Extensions.MakePropId(inputAttrs["name"], Settings.Autocomplete.IdFormat);
+                propId = propId ?? Extensions.MakePropId(inAttr["name"], Settings.Autocomplete.IdFormat);
                 // When ViewData has no entry for propId, the value stays null. Convert.ToString
                 // then turns it into an empty string, so the hidden input renders with value=''.
                 propIdValue = propIdValue ?? ai.Html.ViewData.Eval(propId);
@@ -69,7 +69,7 @@ namespace Omu.AwesomeMvc
             }
 
             var jb = new Jb("autocomplete")
-                .Adds("i", inputAttrs["id"])
+                .Adds("i", inAttr["id"])
                 .Adds("u", Util.GetUrl(ai, url, action, controller, area, dataFunc))
                 .F("df", dataFunc)
                 .F("itemFunc", itemFunc)
@@ -84,7 +84,7 @@ namespace Omu.AwesomeMvc
                 .Add("num", numeric.ToBool());
             // UnobsValid copies the data-* validation attributes that the framework would put on a
             // plain TextBox for this property.
-            jb.Html = $"<input {ai.UnobsValid(true)} {inputAttrs.DictToHtmlAttr()} />{hidden}";
+            jb.Html = $"<input {ai.UnobsValid(true)} {inAttr.DictToHtmlAttr()} />{hidden}";
             return jb;
         }
 
